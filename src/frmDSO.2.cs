@@ -379,15 +379,15 @@ namespace MSO1800
 
 
 		/// <summary>
-		/// Resets each unit that has a pending MSO, PG or DAC change. This happens only while
-		/// capture is running.
+		/// Resets each found unit that has a pending MSO, PG or DAC change. This happens only
+		/// while capture is running.
 		/// </summary>
 		private void ConfigHardware() {
 			int i;
 
 			if (HW.vars.GoStat == 1) {
 				for (i = 0; i < HW.vars.TotalMSO; i++) {
-					if (HW.vars.DSOD[i].HardwareNeedsConfiguringMSO || HW.vars.DSOD[i].HardwareNeedsConfiguringPG || HW.vars.DSOD[i].HardwareNeedsConfiguringDAC) {
+					if ((HW.vars.DSOD[i].HardwareNeedsConfiguringMSO || HW.vars.DSOD[i].HardwareNeedsConfiguringPG || HW.vars.DSOD[i].HardwareNeedsConfiguringDAC) && HW.vars.DSOD[i].HardwareStatus == HW.vars.HARDWARE_FOUND) {
 						HW.ResetFSM(HW.vars.serialPort1[i], timer1, HW.vars.DSOD[i].HardwareStatus, HW.vars.DSOD[i].DSOCtlBase, i);
 						try {
 							HW.vars.serialPort1[i].DiscardInBuffer();
@@ -467,7 +467,7 @@ namespace MSO1800
 							// Converts the absolute voltage to an offset-relative level before it
 							// is snapped to a knob index.
 							volts = volts - HW.vars.DSOD[ActiveMSO].OffsetDbl[HW.vars.DSOD[ActiveMSO].TrigChan];
-							SetupknobTriggerLevelIndex(volts);
+							SetKnobTriggerLevelPosition(volts);
 							HW.vars.DSOD[ActiveMSO].HardwareNeedsConfiguringMSO = true;
 							HW.vars.DSOD[ActiveMSO].DataValid = false;
 							break;
@@ -821,7 +821,7 @@ namespace MSO1800
 			}
 
 			// Runs last so that the current trigger level is mapped onto the freshly built list.
-			SetupknobTriggerLevelIndex(HW.vars.DSOD[ActiveMSO].TrigLevel[HW.vars.DSOD[ActiveMSO].TrigChan]);
+			SetKnobTriggerLevelPosition(HW.vars.DSOD[ActiveMSO].TrigLevel[HW.vars.DSOD[ActiveMSO].TrigChan]);
 		}
 	}
 }

@@ -569,7 +569,8 @@ namespace MSO1800
 
         private void tbTrigWord_Leave(object sender, EventArgs e)
         {
-         
+            HW.vars.DSOD[ActiveMSO].TrigLAWord = tbTrigWord.Text.ToUpper();
+            MarkHardwareChanged();
         }
 
         #endregion

@@ -973,7 +973,8 @@ namespace MSO1800
         /// <summary>
         /// The timer stops first so no tick reads while units are reset. Input is discarded before
         /// the reset only for found units without a completed capture. It is discarded again
-        /// afterwards inside try, since DiscardInBuffer throws on a port that was never opened.
+        /// afterwards for found units only, since DiscardInBuffer throws on a port that was never
+        /// opened.
         /// </summary>
         public void StopHit(System.Windows.Forms.Timer timer1)
         {
@@ -987,13 +988,16 @@ namespace MSO1800
                     vars.serialPort1[i].DiscardInBuffer();
                 }
                 ResetFSM(vars.serialPort1[i], timer1, vars.DSOD[i].HardwareStatus, vars.DSOD[i].DSOCtlBase, i);
-                try
+                if (vars.DSOD[i].HardwareStatus == vars.HARDWARE_FOUND)
                 {
-                    vars.serialPort1[i].DiscardInBuffer();
-                }
-                catch
-                {
-                    MessageBox.Show("serial error (3)");
+                    try
+                    {
+                        vars.serialPort1[i].DiscardInBuffer();
+                    }
+                    catch
+                    {
+                        MessageBox.Show("serial error (3)");
+                    }
                 }
             }
         }
@@ -1027,13 +1031,16 @@ namespace MSO1800
                     vars.FFTResetBuffer(vars.DSOD[i].FFTAvgRe[1]);
                 }
 
-                try
+                if (vars.DSOD[i].HardwareStatus == vars.HARDWARE_FOUND)
                 {
-                    vars.serialPort1[i].DiscardInBuffer();
-                }
-                catch
-                {
-                    MessageBox.Show("serial error (5)");
+                    try
+                    {
+                        vars.serialPort1[i].DiscardInBuffer();
+                    }
+                    catch
+                    {
+                        MessageBox.Show("serial error (5)");
+                    }
                 }
                 DSOGoLoop(vars.serialPort1[i], timer1, i);
             }
@@ -1053,13 +1060,16 @@ namespace MSO1800
                 if (vars.DSOD[UnitNum].HardwareNeedsConfiguringMSO || vars.DSOD[UnitNum].HardwareNeedsConfiguringDAC)
                 {
                     ResetFSM(SerialP1, timer1, vars.DSOD[UnitNum].HardwareStatus, vars.DSOD[UnitNum].DSOCtlBase, UnitNum);
-                    try
+                    if (vars.DSOD[UnitNum].HardwareStatus == vars.HARDWARE_FOUND)
                     {
-                        SerialP1.DiscardInBuffer();
-                    }
-                    catch
-                    {
-                        MessageBox.Show("serial error(6)");
+                        try
+                        {
+                            SerialP1.DiscardInBuffer();
+                        }
+                        catch
+                        {
+                            MessageBox.Show("serial error(6)");
+                        }
                     }
                     ConfigureHardwareMSO(SerialP1, timer1, UnitNum);
                 }
@@ -1108,7 +1118,7 @@ namespace MSO1800
 
             if (frmDSO.timer1.Enabled)
             {
-                TimerOn = false;
+                TimerOn = true;
                 frmDSO.timer1.Stop();
             }
             if (vars.DSOD[UnitNum].HardwareStatus == vars.HARDWARE_FOUND)
@@ -2146,6 +2156,7 @@ namespace MSO1800
             switch (vars.DSOD[UnitNum].TrigChan)
             {
                 case 0:
+                case 1:
 
                     if (vars.DSOD[UnitNum].TrigModeDSO == 1)
                     {
@@ -2797,7 +2808,7 @@ namespace MSO1800
                         Repeat(timer1, BufLen, vars.DSOD[UnitNum].TrigChan, vars.TrigPosition, vars.RisFactor, UnitNum);
                         if (vars.RIS.trigtimes <= 0)
                         {
-                            Repatch(BufLen, vars.TrigPosition, vars.RisFactor, UnitNum);
+                            Repatch(vars.TrigPosition, BufLen, vars.RisFactor, UnitNum);
                             Filter(BufLen, UnitNum);
                         }
                         else

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace MSO1800
+{
+    public class frmMeasureSetup : Form
+    {
+    }
+}
