@@ -1,0 +1,11 @@
+#!/usr/bin/env bash
+# Installs what the build and the tests need (Debian packages), builds, and runs the tests
+# under Xvfb with Mono.
+set -euo pipefail
+cd "$(dirname "$0")"
+SUDO=""
+[ "$(id -u)" = 0 ] || SUDO=sudo
+$SUDO apt-get update -qq
+$SUDO env DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete xvfb xauth gcc python3 >/dev/null
+export MONO_IOMAP=all
+xvfb-run -a -s "-screen 0 1400x900x24" dotnet test tests/MSO1800.Tests.csproj
