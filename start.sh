@@ -4,7 +4,8 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 [ -f bin/Debug/net48/MSO1800.exe ] || dotnet build -v q MSO1800.csproj
-export MONO_IOMAP=all
+bash stubs/build.sh
+export MONO_IOMAP=all LD_LIBRARY_PATH=$PWD/stubs/build
 if [ -z "${DISPLAY:-}" ]; then
     exec xvfb-run -a -s "-screen 0 1400x900x24" mono bin/Debug/net48/MSO1800.exe "$@"
 fi

@@ -1577,6 +1577,10 @@ namespace MSO1800
                 {
                     intKOUT = SerialP1.ReceivedBytesThreshold;
                 }
+                catch (NotImplementedException)
+                {
+                    // Mono has no threshold; nothing here listens to DataReceived.
+                }
                 catch
                 {
                     MessageBox.Show("serial ReceivedBytesThreshold error 1");
@@ -1586,6 +1590,10 @@ namespace MSO1800
                 {
 
                     SerialP1.ReceivedBytesThreshold = 1;
+                }
+                catch (NotImplementedException)
+                {
+                    // Mono has no threshold; nothing here listens to DataReceived.
                 }
                 catch
                 {
@@ -3020,6 +3028,10 @@ namespace MSO1800
                 try
                 {
                     SerialP1.ReceivedBytesThreshold = 3071;
+                }
+                catch (NotImplementedException)
+                {
+                    // Mono has no threshold; nothing here listens to DataReceived.
                 }
                 catch
                 {

@@ -15,9 +15,13 @@ namespace MSO1800.Tests
     /// </summary>
     public static class TestForm
     {
+        /// <summary>
+        /// Where the program keeps its default settings file: beside the running executable,
+        /// which under the test runner is the test host.
+        /// </summary>
         public static string ExeDir
         {
-            get { return Path.GetDirectoryName(typeof(frmDSO).Assembly.Location); }
+            get { return Path.GetDirectoryName(Application.ExecutablePath); }
         }
 
         public static frmDSO Start()
