@@ -1721,7 +1721,7 @@ namespace MSO1800
                     }
                     else if (vars.DSOD[UnitNum].TrigSlope[vars.DSOD[UnitNum].TrigChan] == 1)
                     {
-                        if ((tmpZ > temp0) && (tmpZ >= temp1))
+                        if ((tmpZ <= temp0) && (tmpZ > temp1))
                         {
                             tmpidx0 = i;
                             gotStat = true;
@@ -2551,7 +2551,7 @@ namespace MSO1800
         /// </summary>
         public UInt16 CalcRawValueFromVoltage(System.Windows.Forms.Timer timer1, double val, byte Chan, int UnitNum)
         {
-            return (UInt16)(1024 / 2 - (UInt16)((val) / (double)(vars.DSOD[UnitNum].ProbeAttn[Chan]) / GetVbit(timer1, Chan, UnitNum)));
+            return (UInt16)(1024 / 2 - (int)((val) / (double)(vars.DSOD[UnitNum].ProbeAttn[Chan]) / GetVbit(timer1, Chan, UnitNum)));
         }
 
         /// <summary>

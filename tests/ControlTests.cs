@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using MSO1800;
+using Xunit;
+
+namespace MSO1800.Tests
+{
+    public class ControlTests
+    {
+        /// <summary>
+        /// The form keeps its settings beside Application.ExecutablePath (the test host), which
+        /// TestForm does not clear; each test starts from the defaults and leaves none behind.
+        /// </summary>
+        private static void DeleteSettings()
+        {
+            foreach (string f in Directory.GetFiles(Path.GetDirectoryName(Application.ExecutablePath), "*.msd"))
+            {
+                File.Delete(f);
+            }
+        }
+
+        private static frmDSO Start()
+        {
+            DeleteSettings();
+            return TestForm.Start();
+        }
+
+        private static void Stop(frmDSO form)
+        {
+            TestForm.Stop(form);
+            DeleteSettings();
+        }
+
+        private static void Key(frmDSO form, char c)
+        {
+            TestForm.Call(form, "frmDSO_KeyPress", form, new KeyPressEventArgs(c));
+        }
+
+        private static int KnobValue(frmDSO form, string name)
+        {
+            return TestForm.Get<KnobControl.KnobControl>(form, name).Value;
+        }
+
+        [Fact]
+        public void HotkeysMoveTheKnobsAndTheSettingsTheyStandFor()
+        {
+            frmDSO form = Start();
+            try
+            {
+                hwvarType vars = form.HW.vars;
+                DSODataType d = vars.DSOD[0];
+                int vdiv = KnobValue(form, "knobVDiv");
+                int rate = KnobValue(form, "knobRate");
+
+                Key(form, 'v');
+                Key(form, '+');
+                Key(form, 'O');
+                Key(form, 'T');
+                Assert.Equal(vdiv - 1, KnobValue(form, "knobVDiv"));
+                Assert.Equal(350.0, d.vDiv[0]);
+                Assert.Equal(rate + 1, KnobValue(form, "knobRate"));
+                Assert.Equal((int)(1e9 / frmDSO.Disp.RateList[rate + 1]), vars.sampleInterval);
+                Assert.Equal(d.OffsetList[0][KnobValue(form, "knobOffset")], d.OffsetDbl[0]);
+                Assert.True(d.TrigLevel[0] > 0);
+                Assert.Equal(d.TrigLevelList[KnobValue(form, "knobTriggerLevel")], d.TrigLevel[0]);
+
+                Key(form, '.');
+                Key(form, 'v');
+                Assert.Equal(1, d.ActiveCh);
+                Assert.Equal(350.0, d.vDiv[1]);
+                Assert.True(d.HardwareNeedsConfiguringMSO);
+            }
+            finally
+            {
+                Stop(form);
+            }
+        }
+
+        [Theory]
+        [InlineData(20, 5, 10)]
+        [InlineData(12, 500, 1)]
+        public void RateSetsIntervalAndRisFactor(int index, int interval, int ris)
+        {
+            frmDSO form = Start();
+            try
+            {
+                TestForm.Get<KnobControl.KnobControl>(form, "knobRate").Value = index;
+                Assert.Equal(interval, form.HW.vars.sampleInterval);
+                Assert.Equal(ris, form.HW.vars.RisFactor);
+            }
+            finally
+            {
+                Stop(form);
+            }
+        }
+
+        [Fact]
+        public void TriggerFrameCarriesEachRegister()
+        {
+            frmDSO form = Start();
+            try
+            {
+                DSODataType d = form.HW.vars.DSOD[0];
+                d.TrigChan = 1;
+                d.TrigSlope[1] = 1;
+                d.TrigModeDSO = 2;
+                d.SlowMode = 0x20;
+                d.TrigLAWord = "XXXX0101";
+                d.TrigWidth = 3000;
+                d.TrigLevel[1] = 250;
+                form.HW.vars.sampleInterval = 10;
+                string buf = "";
+                form.HW.ConfigureTriggerHardware(frmDSO.timer1, ref buf, 0);
+
+                Assert.StartsWith("@LDS~", buf);
+                Assert.EndsWith("~", buf);
+                Dictionary<int, int> regs = new Dictionary<int, int>();
+                for (int i = 5; i + 1 < buf.Length; i += 2)
+                {
+                    regs[buf[i] & 0x0F] = (((buf[i] >> 4) & 3) << 6) | (buf[i + 1] & 0x3F);
+                }
+                int level = form.HW.CalcRawValueFromVoltage(frmDSO.timer1, 250 + d.OffsetDbl[1], 1, 0);
+                Assert.Equal(0x01 | 0x08 | 0x20 | 0x80, regs[3]);
+                Assert.Equal(level & 0xFF, regs[4]);
+                Assert.Equal(level >> 8, regs[5]);
+                Assert.Equal(0x05, regs[11]);
+                Assert.Equal(0xF0, regs[12]);
+                Assert.Equal(300 & 0xFF, regs[13]);
+                Assert.Equal(300 >> 8, regs[15]);
+            }
+            finally
+            {
+                Stop(form);
+            }
+        }
+
+        [Theory]
+        [InlineData(1000.0, false, "Not triggered: Trigger level higher than demo data stream")]
+        [InlineData(-1000.0, false, "Not triggered: Trigger level lower than demo data stream")]
+        [InlineData(250.0, true, "Demo data: Sine wave")]
+        public void NormalModeCapturesOnlyWhenTheLevelMeetsTheSignal(double level, bool captured, string status)
+        {
+            frmDSO form = Start();
+            try
+            {
+                TestForm.Call(form, "btnNormal_Click", form, EventArgs.Empty);
+                form.HW.vars.DSOD[0].TrigLevel[0] = level;
+                string stg = "";
+                Assert.Equal(captured, form.HW.SimulateData(frmDSO.timer1, ref stg, 0));
+                Assert.Equal(status, stg);
+            }
+            finally
+            {
+                Stop(form);
+            }
+        }
+
+        [Theory]
+        [InlineData(0, -1)]
+        [InlineData(1, 1)]
+        public void SlopePicksTheEdgeAtTheTriggerPosition(byte slope, int countStep)
+        {
+            frmDSO form = Start();
+            try
+            {
+                hwvarType vars = form.HW.vars;
+                TestForm.Call(form, "btnNormal_Click", form, EventArgs.Empty);
+                vars.DSOD[0].TrigLevel[0] = 250;
+                vars.DSOD[0].TrigSlope[0] = slope;
+                string stg = "";
+                Assert.True(form.HW.SimulateData(frmDSO.timer1, ref stg, 0));
+                UInt16[] data = vars.DSOD[0].AnalogData[0];
+                Assert.Equal(countStep, Math.Sign(data[vars.TrigPosition] - data[vars.TrigPosition - 1]));
+            }
+            finally
+            {
+                Stop(form);
+            }
+        }
+    }
+}
