@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Windows.Forms;
 using MSO1800;
 using Xunit;
@@ -9,30 +8,6 @@ namespace MSO1800.Tests
 {
     public class ControlTests
     {
-        /// <summary>
-        /// The form keeps its settings beside Application.ExecutablePath (the test host), which
-        /// TestForm does not clear; each test starts from the defaults and leaves none behind.
-        /// </summary>
-        private static void DeleteSettings()
-        {
-            foreach (string f in Directory.GetFiles(Path.GetDirectoryName(Application.ExecutablePath), "*.msd"))
-            {
-                File.Delete(f);
-            }
-        }
-
-        private static frmDSO Start()
-        {
-            DeleteSettings();
-            return TestForm.Start();
-        }
-
-        private static void Stop(frmDSO form)
-        {
-            TestForm.Stop(form);
-            DeleteSettings();
-        }
-
         private static void Key(frmDSO form, char c)
         {
             TestForm.Call(form, "frmDSO_KeyPress", form, new KeyPressEventArgs(c));
@@ -46,7 +21,7 @@ namespace MSO1800.Tests
         [Fact]
         public void HotkeysMoveTheKnobsAndTheSettingsTheyStandFor()
         {
-            frmDSO form = Start();
+            frmDSO form = TestForm.Start();
             try
             {
                 hwvarType vars = form.HW.vars;
@@ -74,7 +49,7 @@ namespace MSO1800.Tests
             }
             finally
             {
-                Stop(form);
+                TestForm.Stop(form);
             }
         }
 
@@ -83,7 +58,7 @@ namespace MSO1800.Tests
         [InlineData(12, 500, 1)]
         public void RateSetsIntervalAndRisFactor(int index, int interval, int ris)
         {
-            frmDSO form = Start();
+            frmDSO form = TestForm.Start();
             try
             {
                 TestForm.Get<KnobControl.KnobControl>(form, "knobRate").Value = index;
@@ -92,14 +67,14 @@ namespace MSO1800.Tests
             }
             finally
             {
-                Stop(form);
+                TestForm.Stop(form);
             }
         }
 
         [Fact]
         public void TriggerFrameCarriesEachRegister()
         {
-            frmDSO form = Start();
+            frmDSO form = TestForm.Start();
             try
             {
                 DSODataType d = form.HW.vars.DSOD[0];
@@ -132,7 +107,7 @@ namespace MSO1800.Tests
             }
             finally
             {
-                Stop(form);
+                TestForm.Stop(form);
             }
         }
 
@@ -142,7 +117,7 @@ namespace MSO1800.Tests
         [InlineData(250.0, true, "Demo data: Sine wave")]
         public void NormalModeCapturesOnlyWhenTheLevelMeetsTheSignal(double level, bool captured, string status)
         {
-            frmDSO form = Start();
+            frmDSO form = TestForm.Start();
             try
             {
                 TestForm.Call(form, "btnNormal_Click", form, EventArgs.Empty);
@@ -153,7 +128,7 @@ namespace MSO1800.Tests
             }
             finally
             {
-                Stop(form);
+                TestForm.Stop(form);
             }
         }
 
@@ -162,7 +137,7 @@ namespace MSO1800.Tests
         [InlineData(1, 1)]
         public void SlopePicksTheEdgeAtTheTriggerPosition(byte slope, int countStep)
         {
-            frmDSO form = Start();
+            frmDSO form = TestForm.Start();
             try
             {
                 hwvarType vars = form.HW.vars;
@@ -176,7 +151,7 @@ namespace MSO1800.Tests
             }
             finally
             {
-                Stop(form);
+                TestForm.Stop(form);
             }
         }
     }
