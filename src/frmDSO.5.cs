@@ -106,7 +106,7 @@ namespace MSO1800
             {
                 return;
             }
-            g.SetClip(r);
+            g.SetClip(Rectangle.FromLTRB(0, r.Top, r.Right, r.Bottom));
             for (int ch = 0; ch < 8; ch++)
             {
                 int yLow = r.Top + (ch + 1) * h - 3 - Disp.VertScrollPosLA;
