@@ -294,7 +294,7 @@ namespace MSO1800
 						// 100, 50 pixels in and zoom 2 give index 125.
 						Disp.CurAPos = sbTimeCurA.Value = Disp.ScrollPos + (int)((e.X - MarginLeft) / Disp.HorzZoomFactor);
 						if (InsideMainGrid) {
-							Disp.CurAVoltsPosDbl = CalcRawCursorValueFromScreenPos(Disp.DataDSOArea.Top, Disp.DataDSOArea.Height, e.Y,ActiveMSO);
+							sbVoltCurA.Value = (int)(Disp.CurAVoltsPosDbl = CalcRawCursorValueFromScreenPos(Disp.DataDSOArea.Top, Disp.DataDSOArea.Height, e.Y,ActiveMSO));
 						}
 						RefreshScreen();
 					} else {
@@ -302,7 +302,7 @@ namespace MSO1800
 						if (keybval) {
 							Disp.CurBPos = sbTimeCurB.Value = Disp.ScrollPos + (int)((e.X - MarginLeft) / Disp.HorzZoomFactor);
 							if (InsideMainGrid) {
-								Disp.CurBVoltsPosDbl = CalcRawCursorValueFromScreenPos(Disp.DataDSOArea.Top, Disp.DataDSOArea.Height, e.Y,ActiveMSO);
+								sbVoltCurB.Value = (int)(Disp.CurBVoltsPosDbl = CalcRawCursorValueFromScreenPos(Disp.DataDSOArea.Top, Disp.DataDSOArea.Height, e.Y,ActiveMSO));
 							}
 							RefreshScreen();
 						} else {
@@ -491,9 +491,11 @@ namespace MSO1800
 							switch (Disp.SelectedItem) {
 								case DSO.CURA:
 									Disp.CurAPos = Disp.ScrollPos + (int)(xDelta / Disp.HorzZoomFactor);
+									sbTimeCurA.Value = Disp.CurAPos;
 									break;
 								case DSO.CURB:
 									Disp.CurBPos = Disp.ScrollPos + (int)(xDelta / Disp.HorzZoomFactor);
+									sbTimeCurB.Value = Disp.CurBPos;
 									break;
 								case DSO.TRIGGER:
 									HW.vars.TrigPosition = (int)(Disp.ScrollPos + (xDelta / Disp.HorzZoomFactor));
