@@ -153,8 +153,8 @@ namespace MSO1800
             sb.AppendLine("CurBVolts=" + Disp.CurBVoltsPosDbl.ToString(cultureUSFmt));
             if (d.DataValid)
             {
-                sb.AppendLine("AnalogData0=" + string.Join(",", d.AnalogData[0], 0, 1024));
-                sb.AppendLine("AnalogData1=" + string.Join(",", d.AnalogData[1], 0, 1024));
+                sb.AppendLine("AnalogData0=" + string.Join(",", Array.ConvertAll(d.AnalogData[0], v => v.ToString()), 0, 1024));
+                sb.AppendLine("AnalogData1=" + string.Join(",", Array.ConvertAll(d.AnalogData[1], v => v.ToString()), 0, 1024));
                 sb.AppendLine("LogicData=" + string.Join(",", d.LogicData));
             }
             File.WriteAllText(path, sb.ToString());
