@@ -67,9 +67,11 @@ namespace MSO1800.Tests
         /// Starts the program as its own process with these arguments (frmDSO_Load reads the
         /// process's command line); the default settings file beside it is left from the last run.
         /// </summary>
+        private static readonly string ProgramDir = Path.GetDirectoryName(typeof(frmDSO).Assembly.Location);
+
         private static Process Run(params string[] args)
         {
-            string exe = Path.Combine(TestForm.ExeDir, "MSO1800.exe");
+            string exe = Path.Combine(ProgramDir, "MSO1800.exe");
             ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" \"" + string.Join("\" \"", args) + "\"");
             psi.UseShellExecute = false;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
@@ -100,7 +102,7 @@ namespace MSO1800.Tests
             string a = Path.Combine(dir, "a.msd"), b = Path.Combine(dir, "b.msd");
             try
             {
-                File.Delete(Path.Combine(TestForm.ExeDir, "MSO28_Settings.msd"));
+                File.Delete(Path.Combine(ProgramDir, "MSO28_Settings.msd"));
                 Assert.True(Ends(Run("GO", "EXITAFTERCAPTURE", "SAVEFILEBEFOREEXIT" + a), 30000));
                 string[] lines = File.ReadAllLines(a);
                 Assert.Equal("FileVersion=5", lines[0]);
@@ -113,7 +115,7 @@ namespace MSO1800.Tests
             }
             finally
             {
-                File.Delete(Path.Combine(TestForm.ExeDir, "MSO28_Settings.msd"));
+                File.Delete(Path.Combine(ProgramDir, "MSO28_Settings.msd"));
                 Directory.Delete(dir, true);
             }
         }
