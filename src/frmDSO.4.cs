@@ -150,21 +150,15 @@ namespace MSO1800
 
         /// <summary>
         /// The screen fills the client area left of the scrollbars and between the tool strip and
-        /// the horizontal scrollbar; in MSO mode the logic traces take the bottom of it.
+        /// the horizontal scrollbar, which follow the window's size (w, h) through their anchors;
+        /// in MSO mode the logic traces take the bottom of it.
         /// </summary>
         private void CalcDataAreaSize(int w, int h)
         {
-            int right = w - (this.Width - this.ClientSize.Width);
-            int bottom = h - (this.Height - this.ClientSize.Height);
-            if (vScrollBar1 != null)
-            {
-                right = vScrollBar1.Left;
-                bottom = hScrollBar1.Top;
-            }
             Disp.DataArea.X = Disp.MarginLeft;
             Disp.DataArea.Y = toolStrip1.Bottom + Disp.MarginTop;
-            Disp.DataArea.Width = Math.Max(right - Disp.MarginRight - Disp.DataArea.X, 10);
-            Disp.DataArea.Height = Math.Max(bottom - Disp.MarginBottom - Disp.DataArea.Y, 10);
+            Disp.DataArea.Width = Math.Max(vScrollBar1.Left - Disp.MarginRight - Disp.DataArea.X, 10);
+            Disp.DataArea.Height = Math.Max(hScrollBar1.Top - Disp.MarginBottom - Disp.DataArea.Y, 10);
 
             int LAHeight = Disp.NumLAScreenCh * Disp.vertLATraceHeight;
             Disp.DataDSOArea = Disp.DataArea;
