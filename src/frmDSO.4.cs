@@ -116,7 +116,7 @@ namespace MSO1800
             }
         }
 
-        private void serialPort1_ErrorReceived(object sender, SerialErrorReceivedEventArgs e)
+        public void serialPort1_ErrorReceived(object sender, SerialErrorReceivedEventArgs e)
         {
             if (!Disp.DisableUSBErrorDLG)
             {

@@ -191,7 +191,8 @@ namespace MSO1800
             {
                 FileSaveBody(SettingsFilePath());
             }
-            for (int i = 0; i < HW.vars.TotalMSO; i++)
+            // A lost unit takes no LED write: its failure would close the form again.
+            for (int i = 0; i < HW.vars.TotalMSO && !mso19multi.USBError; i++)
             {
                 HW.LEDOff(HW.vars.serialPort1[i], timer1, i);
             }

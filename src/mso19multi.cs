@@ -2680,6 +2680,12 @@ namespace MSO1800
                         rstat = -1;
                     }
                 }
+                catch (System.IO.IOException)
+                {
+                    // The unit is gone (Mono raises no ErrorReceived for it).
+                    timer1.Stop();
+                    frm1.serialPort1_ErrorReceived(SerialP1, null);
+                }
                 catch
                 {
                     rstat = -1;

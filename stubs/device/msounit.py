@@ -37,9 +37,10 @@ Analog model: A1 = 1 kHz sine of 1000 mV peak (+ --dc1 mV, removed when AC coupl
 sine of 500 mV peak, logic = 8-bit counter +1 per us. Sample k is taken at t0 + k * interval.
 count = 512 - V/G - (Cdev - DAC) * R + noise(-1..1), clamped to 0..1023, G = 4.83 mV/count,
 R = 1.45/4.83 counts per DAC code, Cdev = the unit's true zero code (2000/2010 + 7 * index).
-On arm the first trigger event after now is found; t0 puts its first sample at TrigPosition + 2
-(2 samples of latency, which FineTuneTriggerPosition removes; noise is kept from making a crossing
-in the few samples just before it); no event (level out of range) leaves the unit armed (state 4).
+On arm the first trigger event after now is found; t0 puts its first sample at TrigPosition + 3
+(3 samples of latency, which FineTuneTriggerPosition removes by its search, or by its fixed shift
+in auto mode; noise is kept from making a crossing in the few samples just before it); no event
+(level out of range) leaves the unit armed (state 4).
 Logic trigger: slope 0 fires when the counter starts to match the pattern, slope 1 when it stops
 matching; an all-don't-care pattern matches at once. A forced capture is free-running.
 The EEPROM lives in STATE/unit<i>.eeprom (delete it for a fresh one); a missing one is created as
@@ -201,7 +202,7 @@ class Unit:
         if tn is None:
             self.state = 4
         else:
-            self.capture, self.state = self.make(tn - (pos + 2) * iv, iv, (ch, slope, pos + 2)), 6
+            self.capture, self.state = self.make(tn - (pos + 3) * iv, iv, (ch, slope, pos + 3)), 6
 
     def count(self, ch, t):                   # noiseless count of channel ch at time t (ns)
         f, a = SIG[ch]
