@@ -44,6 +44,10 @@ namespace MSO1800
         /// </summary>
         private void StartOffsetCal(byte chan)
         {
+            DSODataType d = HW.vars.DSOD[ActiveMSO];
+            // CalBody walks each stage from its stored code but judges the first step by a capture
+            // taken at the code in use, so all three stages start from that code.
+            d.CalOffsetDacTop[chan] = d.CalOffsetDacCenter[chan] = d.CalOffsetDacBottom[chan] = d.OffsetDacVal[chan];
             tabVertical.SelectTab(chan);
             HW.vars.DSOD[ActiveMSO].ActiveCh = chan;
             HW.vars.DSOD[ActiveMSO].CalStage = 1;
@@ -62,6 +66,8 @@ namespace MSO1800
         private void CalOffsetNext()
         {
             DSODataType d = HW.vars.DSOD[ActiveMSO];
+            // Once done, the next capture sets the offset DACs from the new values again.
+            d.HardwareNeedsConfiguringMSO |= !d.CalibrateDSOOffset && !d.CalibrateDSOOffsetDiv10;
             if (CalOffsetCH2Next && !d.CalibrateDSOOffset && !d.CalibrateDSOOffsetDiv10)
             {
                 CalOffsetCH2Next = false;
@@ -76,6 +82,7 @@ namespace MSO1800
             {
                 HW.vars.DSOD[i].CalibrateDSOOffset = HW.vars.DSOD[i].CalibrateDSOOffsetDiv10 = false;
                 HW.vars.DSOD[i].CalStage = 0;
+                HW.vars.DSOD[i].HardwareNeedsConfiguringMSO = true;
             }
             if (HW.vars.GoStat == 1)
             {

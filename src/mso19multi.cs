@@ -316,18 +316,18 @@ namespace MSO1800
             return System.Convert.ToByte((Val & 0xFF00) >> 8);
         }
         /// <summary>
-        /// The stored form is value × 10000, truncated toward zero, keeping only 16 bits. Values
-        /// from 0 to 6.5535 round-trip and larger ones wrap. Example: 0.48249 is stored as 4824 and
-        /// reads back as 0.4824.
+        /// The stored form is value × 10000, rounded, keeping only 16 bits. Values from 0 to 6.5535
+        /// round-trip and larger ones wrap. Example: 0.48249 is stored as 4825 and reads back as
+        /// 0.4825.
         /// </summary>
         public byte ByteFromDouble0(double Val)
         {
-            Int32 TempInt = (Int32)(Val * 10000.0);
+            Int32 TempInt = (Int32)Math.Round(Val * 10000.0);
             return System.Convert.ToByte(TempInt & 0xFF);
         }
         public byte ByteFromDouble1(double Val)
         {
-            Int32 TempInt = (Int32)(Val * 10000.0);
+            Int32 TempInt = (Int32)Math.Round(Val * 10000.0);
             return System.Convert.ToByte((TempInt & 0xFF00) >> 8);
         }
         /// <summary>

@@ -34,7 +34,9 @@ Register map (writes):
       on, 0x40 ADC reset pulse, 0x80 channel 1 (A1) AC coupling
 
 Analog model: A1 = 1 kHz sine of 1000 mV peak (+ --dc1 mV, removed when AC coupled), A2 = 500 Hz
-sine of 500 mV peak, logic = 8-bit counter +1 per us. Sample k is taken at t0 + k * interval.
+sine of 500 mV peak (--ground: both amplitudes 0, the inputs grounded as for the offset
+calibration; no analog edge then fires), logic = 8-bit counter +1 per us. Sample k is taken at
+t0 + k * interval.
 count = 512 - V/G - (Cdev - DAC) * R + noise(-1..1), clamped to 0..1023, G = 4.83 mV/count,
 R = 1.45/4.83 counts per DAC code, Cdev = the unit's true zero code (2000/2010 + 7 * index).
 On arm the first trigger event after now is found; t0 puts its first sample at TrigPosition + 3
@@ -220,7 +222,7 @@ class Unit:
             f, a = SIG[ch]
             w = 2 * math.pi * f * 1e-9
             k0 = self.count(ch, 0.0)         # count = k0 - (a / G) * sin(w t)
-            s = (k0 - (lv - 0.5 if slope == 0 else lv + 0.5)) / (a / G)
+            s = (k0 - (lv - 0.5 if slope == 0 else lv + 0.5)) * G / a if a else 1
             if abs(s) >= 1:
                 return None
             phi = math.asin(s) if slope == 0 else math.pi - math.asin(s)
@@ -381,8 +383,12 @@ def main():
     ap.add_argument('--registry', help='also write Mono registry files (MONO_REGISTRY_PATH) here')
     ap.add_argument('--ports', nargs='+', help='with --registry: only write the registry for these ports')
     ap.add_argument('--dc1', type=float, default=0.0, help='DC level in mV added to A1 (default 0)')
+    ap.add_argument('--ground', action='store_true', help='no sines on A1 and A2 (offset calibration)')
     ap.add_argument('--block', type=int, default=4096, help='bytes sent per capture block (default 4096)')
     args = ap.parse_args()
+    global SIG
+    if args.ground:
+        SIG = tuple((f, 0.0) for f, a in SIG)
     if args.ports:
         if not args.registry:
             ap.error('--ports needs --registry')
