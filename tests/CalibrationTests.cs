@@ -35,16 +35,10 @@ namespace MSO1800.Tests
             return text;
         }
 
-        private static string TempDir()
-        {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "i89_" + Guid.NewGuid().ToString("N"))).FullName;
-        }
-
         [Fact]
         public void WrittenSerialAndCalibrationAreReadBackAtTheNextStart()
         {
-            string state = TempDir();
-            StandInUnit unit = new StandInUnit(state, "");
+            StandInUnit unit = new StandInUnit("");
             frmDSO form = null;
             try
             {
@@ -75,7 +69,6 @@ namespace MSO1800.Tests
                     TestForm.Stop(form);
                 }
                 unit.Dispose();
-                Directory.Delete(state, true);
             }
         }
 
@@ -86,8 +79,7 @@ namespace MSO1800.Tests
         [Fact]
         public void CalibrationFindsTheTrueZeroOfChannel1()
         {
-            string state = TempDir();
-            StandInUnit unit = new StandInUnit(state, "--ground");
+            StandInUnit unit = new StandInUnit("--ground");
             frmDSO form = null;
             try
             {
@@ -116,7 +108,6 @@ namespace MSO1800.Tests
                     TestForm.Stop(form);
                 }
                 unit.Dispose();
-                Directory.Delete(state, true);
             }
         }
 

@@ -22,16 +22,24 @@ namespace MSO1800.Tests
         public readonly string State;
         public readonly string Port;
 
-        public StandInUnit(string state, string args)
+        public static string TempDir()
         {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "i89_" + Guid.NewGuid().ToString("N"))).FullName;
+        }
+
+        /// <summary>
+        /// One unit with its own state folder (calibration memory), removed with the unit.
+        /// </summary>
+        public StandInUnit(string args)
+        {
+            State = TempDir();
             Assert.False(string.IsNullOrEmpty(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH")), "MONO_REGISTRY_PATH must name a private folder (test.sh sets it)");
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "stubs/device/msounit.py")))
             {
                 root = Path.GetDirectoryName(root.TrimEnd('/'));
             }
-            State = state;
-            unit = Process.Start(new ProcessStartInfo("python3", Path.Combine(root, "stubs/device/msounit.py") + " --state " + state + " " + args) { UseShellExecute = false, RedirectStandardOutput = true });
+            unit = Process.Start(new ProcessStartInfo("python3", Path.Combine(root, "stubs/device/msounit.py") + " --state " + State + " " + args) { UseShellExecute = false, RedirectStandardOutput = true });
             Port = unit.StandardOutput.ReadLine();
             Registry.LocalMachine.CreateSubKey(@"HARDWARE\DEVICEMAP\SERIALCOMM").SetValue(@"\Device\Silabser0", Port);
             RegistryKey k = Registry.LocalMachine.CreateSubKey(Usb + @"\unit0");
@@ -58,21 +66,16 @@ namespace MSO1800.Tests
             Registry.LocalMachine.DeleteSubKeyTree(Usb);
             unit.Kill();
             unit.WaitForExit();
+            Directory.Delete(State, true);
         }
     }
 
     public class UnitTests
     {
-        private static string TempDir()
-        {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "i89_" + Guid.NewGuid().ToString("N"))).FullName;
-        }
-
         [Fact]
         public void UnitIsFoundAndItsCaptureHasTheEdgeAtTheTriggerPosition()
         {
-            string state = TempDir();
-            StandInUnit unit = new StandInUnit(state, "--serial 4321");
+            StandInUnit unit = new StandInUnit("--serial 4321");
             frmDSO form = null;
             try
             {
@@ -102,7 +105,6 @@ namespace MSO1800.Tests
                     TestForm.Stop(form);
                 }
                 unit.Dispose();
-                Directory.Delete(state, true);
             }
         }
 
@@ -135,7 +137,7 @@ namespace MSO1800.Tests
         [Fact]
         public void ReadSerialSplitsTheCaptureBlockIntoTheChannels()
         {
-            string state = TempDir();
+            string state = StandInUnit.TempDir();
             byte[] block = new byte[4096];
             for (int k = 0; k < 1023; k++)
             {
