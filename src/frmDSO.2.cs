@@ -13,6 +13,9 @@ namespace MSO1800
 		/// reach this form handler again.
 		/// </summary>
 		private void frmDSO_KeyPress(object sender, KeyPressEventArgs e) {
+			// A text box that has the keyboard keeps its keys.
+			if (this.ActiveControl is TextBox)
+				return;
 
 			switch (e.KeyChar) {
 				case '.':  // select next channel tab

@@ -46,6 +46,18 @@ namespace MSO1800.Tests
                 Assert.Equal(1, d.ActiveCh);
                 Assert.Equal(350.0, d.vDiv[1]);
                 Assert.True(d.HardwareNeedsConfiguringMSO);
+
+                // Keys typed into a text box are its own.
+                form.ActiveControl = TestForm.Get<TextBox>(form, "tbTrigWord");
+                foreach (char c in "0+45")
+                {
+                    Key(form, c);
+                }
+                Assert.Equal(0, vars.GoStat);
+                Assert.Equal(rate + 1, KnobValue(form, "knobRate"));
+                Assert.Equal(350.0, d.vDiv[1]);
+                Assert.Equal(d.TrigLevelList[KnobValue(form, "knobTriggerLevel")], d.TrigLevel[0]);
+                Assert.True(d.TrigLevel[0] > 0);
             }
             finally
             {
