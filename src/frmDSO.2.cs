@@ -735,7 +735,9 @@ namespace MSO1800
 
 		/// <summary>
 		/// Converts a level to a knob index in 1/16-of-4-division steps, measured from the bottom
-		/// of the offset-shifted range. An index outside the knob range leaves the knob unchanged.
+		/// of the offset-shifted range of the trigger channel (CH1 when the trigger source is not
+		/// an analog channel), as SetupknobTriggerLevel builds the list. An index outside the knob
+		/// range leaves the knob unchanged.
 		/// </summary>
 		public void SetKnobTriggerLevelPosition(double val) {
 			double InVRange;
@@ -743,7 +745,7 @@ namespace MSO1800
 			byte chan;
 			int indx = 0;
 
-			if (HW.vars.DSOD[ActiveMSO].ActiveCh == 1)  {
+			if (HW.vars.DSOD[ActiveMSO].TrigChan == DLPlatform.CH2)  {
 				chan = DLPlatform.CH2;
 			} else {
 				chan = DLPlatform.CH1;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Windows.Forms;
 using MSO1800;
 using Xunit;
@@ -62,6 +63,38 @@ namespace MSO1800.Tests
             finally
             {
                 TestForm.Stop(form);
+            }
+        }
+
+        /// <summary>
+        /// The trigger level sits on the trigger channel's scale, whichever channel tab is in front:
+        /// A2 at another offset than A1 keeps its level through a file load, a save and a change
+        /// of the trigger source.
+        /// </summary>
+        [Fact]
+        public void TriggerLevelKeepsItsValueOnTheTriggerChannelsScale()
+        {
+            string path = Path.Combine(StandInUnit.TempDir(), "a.msd");
+            File.WriteAllLines(path, new string[] { "FileVersion=5", "TrigChan=1", "TrigLevel=1500", "VDiv1=2000", "Offset1=-1000" });
+            frmDSO form = TestForm.Start();
+            try
+            {
+                DSODataType d = form.HW.vars.DSOD[0];
+                TestForm.Call(form, "FileOpenBody", path);
+                Assert.Equal(0, d.ActiveCh);
+                Assert.Equal(1500.0, d.TrigLevel[1]);
+                TestForm.Call(form, "FileSaveBody", path);
+                Assert.Contains("TrigLevel=1500", File.ReadAllLines(path));
+
+                d.TrigLevel[1] = 0;
+                TestForm.Get<ToolStripMenuItem>(form, "TrigSourceDSO").PerformClick();
+                TestForm.Get<ToolStripMenuItem>(form, "TrigSourceDSO2").PerformClick();
+                Assert.Equal(0.0, d.TrigLevel[1]);
+            }
+            finally
+            {
+                TestForm.Stop(form);
+                Directory.Delete(Path.GetDirectoryName(path), true);
             }
         }
 
