@@ -132,6 +132,15 @@ namespace MSO1800
             if (rd[i].Checked && i < HW.vars.TotalMSO)
             {
                 ActiveMSO = i;
+                // The knobs take the chosen unit's lists and settings.
+                SetupKnobVDiv();
+                for (byte ch = 0; ch < 2; ch++)
+                {
+                    HW.vars.DSOD[ActiveMSO].vDiv[ch] = FindNearestVDiv(HW.vars.DSOD[ActiveMSO].vDiv[ch], ch);
+                    SetupKnobOffset(ch);
+                    HW.vars.DSOD[ActiveMSO].OffsetDbl[ch] = FindNearestOffset(HW.vars.DSOD[ActiveMSO].OffsetDbl[ch], ch);
+                }
+                SetupknobTriggerLevel();
                 RefreshScreen();
             }
         }

@@ -67,6 +67,34 @@ namespace MSO1800.Tests
         }
 
         /// <summary>
+        /// Each unit keeps its own V/div: choosing a unit moves the knobs to its settings, and the
+        /// next step starts from there.
+        /// </summary>
+        [Fact]
+        public void ChoosingAUnitMovesTheKnobsToItsSettings()
+        {
+            frmDSO form = TestForm.Start();
+            try
+            {
+                hwvarType vars = form.HW.vars;
+                vars.TotalMSO = 2;
+                Key(form, 'v');
+                Key(form, 'v');
+                form.rdMSO1.Checked = true;
+                Assert.Equal(8, KnobValue(form, "knobVDiv"));
+                Key(form, 'v');
+                Assert.Equal(350.0, vars.DSOD[1].vDiv[0]);
+                form.rdMSO0.Checked = true;
+                Assert.Equal(6, KnobValue(form, "knobVDiv"));
+                Assert.Equal(200.0, vars.DSOD[0].vDiv[0]);
+            }
+            finally
+            {
+                TestForm.Stop(form);
+            }
+        }
+
+        /// <summary>
         /// The trigger level sits on the trigger channel's scale, whichever channel tab is in front:
         /// A2 at another offset than A1 keeps its level through a file load, a save and a change
         /// of the trigger source.

@@ -8,9 +8,10 @@ register: addr = upper & 0x0F, value = ((upper >> 4) & 3) << 6 | (lower & 0x3F) 
 both bytes is filler; inverse of BufTransUpper/BufTransLower).
 
 Register map (writes):
-  1   read capture: the unit sends the 4096-byte block (1024 groups of 4 bytes, group 0 dummy,
-      sample k in group k+1: b0 = ch0 bits 0-7, b1 = ch0 bits 8-9 | ch1 bits 0-5 << 2,
-      b2 = ch1 bits 6-9 | logic bits 0-3 << 4, b3 = logic bits 4-7), then goes idle
+  1   read capture: the unit sends the block (its first 4095 bytes, see below; 1024 groups of
+      4 bytes, group 0 dummy, sample k in group k+1: b0 = ch0 bits 0-7, b1 = ch0 bits 8-9 |
+      ch1 bits 0-5 << 2, b2 = ch1 bits 6-9 | logic bits 0-3 << 4, b3 = logic bits 4-7), then
+      goes idle
   2   status request: the unit answers one byte 0x20 | state | 0x40 if MISO (EEPROM data out)
       is high; state 1 idle, 4 armed and not triggered, 6 capture ready
   3   trigger control: bits 0-2 channel (0 A1, 1 A2, 2 logic pattern; others never trigger),
@@ -48,8 +49,8 @@ matching; an all-don't-care pattern matches at once. A forced capture is free-ru
 The EEPROM lives in STATE/unit<i>.eeprom (delete it for a fresh one); a missing one is created as
 a calibrated unit: format 2, model 7, serial (LE), then both pages 0 and 1 hold words x 10000
 vbit = 4.83, OffsetVBit = 1.45 and the raw centers Cdev, as ReadEpromPage reads them.
-A pseudo-terminal hands the reader at most 4095 bytes at a time: ReadSerial sees 4095 of the
-block (> 4094 as it needs) and the last byte stays pending (--block 4095 drops it).
+A pseudo-terminal hands the reader at most 4095 bytes at a time, so the unit sends the block's
+first 4095 bytes (ReadSerial needs more than 4094) and no byte is left pending.
 
 Usage: msounit.py --state DIR [--units N] [--serial S ...] [--registry REGDIR]
        msounit.py --registry REGDIR --ports PATH ...   (only writes the registry files)
@@ -79,9 +80,9 @@ def byte_of(bits):
 
 
 class Unit:
-    def __init__(self, idx, master, slave, path, state_dir, serial, dc1, block):
+    def __init__(self, idx, master, slave, path, state_dir, serial, dc1):
         self.idx, self.master, self.slave, self.path = idx, master, slave, path
-        self.dc, self.block = (dc1, 0.0), block
+        self.dc = (dc1, 0.0)
         self.cdev = (2000 + 7 * idx, 2010 + 7 * idx)
         # power-on registers: 1000 ns, trigger position 500, A1 rising edge at count 512
         self.reg = [0] * 16
@@ -152,7 +153,7 @@ class Unit:
             self.send(bytes((0x20 | self.state | (0x40 if self.miso else 0),)))
         elif a == 1:
             data = self.capture or self.make(time.monotonic_ns() % PERIOD, self.interval(), None)
-            self.send(data[:self.block])
+            self.send(data[:4095])
             log('unit %d: capture block sent (%s)' % (self.idx, 'ready' if self.capture else 'not ready, free-running'))
             self.state, self.capture = 1, None
         elif a == 14:
@@ -384,7 +385,6 @@ def main():
     ap.add_argument('--ports', nargs='+', help='with --registry: only write the registry for these ports')
     ap.add_argument('--dc1', type=float, default=0.0, help='DC level in mV added to A1 (default 0)')
     ap.add_argument('--ground', action='store_true', help='no sines on A1 and A2 (offset calibration)')
-    ap.add_argument('--block', type=int, default=4096, help='bytes sent per capture block (default 4096)')
     args = ap.parse_args()
     global SIG
     if args.ground:
@@ -397,7 +397,7 @@ def main():
     if not args.state:
         ap.error('--state is required')
     os.makedirs(args.state, exist_ok=True)
-    units = [Unit(i, m, s, p, args.state, args.serial[i] if i < len(args.serial) else 1001 + i, args.dc1, args.block)
+    units = [Unit(i, m, s, p, args.state, args.serial[i] if i < len(args.serial) else 1001 + i, args.dc1)
              for i, (m, s, p) in enumerate(open_ptys(args.units))]
     ports = [u.path for u in units]
     if args.registry:
