@@ -297,7 +297,8 @@ namespace MSO1800
 						// 100, 50 pixels in and zoom 2 give index 125.
 						Disp.CurAPos = sbTimeCurA.Value = Disp.ScrollPos + (int)((e.X - MarginLeft) / Disp.HorzZoomFactor);
 						if (InsideMainGrid) {
-							sbVoltCurA.Value = (int)(Disp.CurAVoltsPosDbl = CalcRawCursorValueFromScreenPos(Disp.DataDSOArea.Top, Disp.DataDSOArea.Height, e.Y,ActiveMSO));
+							Disp.CurAVoltsPosDbl = CalcRawCursorValueFromScreenPos(Disp.DataDSOArea.Top, Disp.DataDSOArea.Height, e.Y,ActiveMSO);
+							sbVoltCurA.Value = (int)Disp.CurAVoltsPosDbl;
 						}
 						RefreshScreen();
 					} else {
@@ -305,7 +306,8 @@ namespace MSO1800
 						if (keybval) {
 							Disp.CurBPos = sbTimeCurB.Value = Disp.ScrollPos + (int)((e.X - MarginLeft) / Disp.HorzZoomFactor);
 							if (InsideMainGrid) {
-								sbVoltCurB.Value = (int)(Disp.CurBVoltsPosDbl = CalcRawCursorValueFromScreenPos(Disp.DataDSOArea.Top, Disp.DataDSOArea.Height, e.Y,ActiveMSO));
+								Disp.CurBVoltsPosDbl = CalcRawCursorValueFromScreenPos(Disp.DataDSOArea.Top, Disp.DataDSOArea.Height, e.Y,ActiveMSO);
+								sbVoltCurB.Value = (int)Disp.CurBVoltsPosDbl;
 							}
 							RefreshScreen();
 						} else {

@@ -13,31 +13,29 @@ namespace MSO1800
         private void frmDSO_Paint(object sender, PaintEventArgs e)
         {
             Graphics g = e.Graphics;
-            DSODataType d = HW.vars.DSOD[ActiveMSO];
-
             g.FillRectangle(new SolidBrush(Setup.BackgroundColor), Disp.DataArea);
             DrawGrid(g);
             if (Disp.DisplayMode == (byte)DispModes.DISP_FFT)
             {
-                DrawFFT(g, d);
+                DrawFFT(g);
                 return;
             }
             if (Disp.DisplayMode != (byte)DispModes.DISP_LA_TIMING)
             {
                 for (byte ch = 0; ch < 2; ch++)
                 {
-                    if (d.Display[ch] && d.DataValid)
+                    if (HW.vars.DSOD[ActiveMSO].Display[ch] && HW.vars.DSOD[ActiveMSO].DataValid)
                     {
-                        DrawAnalogTrace(g, d, ch);
+                        DrawAnalogTrace(g, ch);
                     }
                 }
             }
             if (Disp.DisplayMode == (byte)DispModes.DISP_LA_TIMING || Disp.DisplayMode == (byte)DispModes.DISP_MSO_TIMING)
             {
-                DrawLogicTraces(g, d);
+                DrawLogicTraces(g);
             }
-            DrawMarks(g, d);
-            DrawReadouts(g, d);
+            DrawMarks(g);
+            DrawReadouts(g);
         }
 
         private int ScreenXFromSample(double sample)
@@ -73,7 +71,7 @@ namespace MSO1800
             }
         }
 
-        private void DrawAnalogTrace(Graphics g, DSODataType d, byte ch)
+        private void DrawAnalogTrace(Graphics g, byte ch)
         {
             Rectangle r = Disp.DataDSOArea;
             int n = VisibleSamples(pointsA.Length);
@@ -83,26 +81,33 @@ namespace MSO1800
             }
             for (int i = 0; i < n; i++)
             {
-                int y = CalcScreenPosFromVoltage(r.Top, r.Height, d.AnalogVoltageData[ch][Disp.ScrollPos + i], d.vDiv[ch], ActiveMSO);
+                int y = CalcScreenPosFromVoltage(r.Top, r.Height, HW.vars.DSOD[ActiveMSO].AnalogVoltageData[ch][Disp.ScrollPos + i], HW.vars.DSOD[ActiveMSO].vDiv[ch], ActiveMSO);
                 pointsA[i].X = ScreenXFromSample(Disp.ScrollPos + i);
                 pointsA[i].Y = Math.Max(r.Top, Math.Min(r.Bottom, y));
             }
             Point[] pts = new Point[n];
             Array.Copy(pointsA, pts, n);
-            g.DrawLines(ch == 0 ? Setup.PenCH1 : Setup.PenCH2, pts);
+            if (ch == 0)
+            {
+                g.DrawLines(Setup.PenCH1, pts);
+            }
+            else
+            {
+                g.DrawLines(Setup.PenCH2, pts);
+            }
         }
 
         /// <summary>
         /// Each logic channel is a step trace of vertLATraceHeight pixels, channel 0 on top,
         /// moved by the LA scrollbar.
         /// </summary>
-        private void DrawLogicTraces(Graphics g, DSODataType d)
+        private void DrawLogicTraces(Graphics g)
         {
             Point[][] traces = { pointsLog0, pointsLog1, pointsLog2, pointsLog3, pointsLog4, pointsLog5, pointsLog6, pointsLog7 };
             Rectangle r = Disp.DataLAArea;
             int n = VisibleSamples(pointsLog0.Length / 2);
             int h = Disp.vertLATraceHeight;
-            if (n < 2 || !d.DataValid)
+            if (n < 2 || !HW.vars.DSOD[ActiveMSO].DataValid)
             {
                 return;
             }
@@ -113,7 +118,7 @@ namespace MSO1800
                 Point[] pts = traces[ch];
                 for (int i = 0; i < n; i++)
                 {
-                    int y = yLow - (((d.LogicData[Disp.ScrollPos + i] >> ch) & 1) * (h - 6));
+                    int y = yLow - (((HW.vars.DSOD[ActiveMSO].LogicData[Disp.ScrollPos + i] >> ch) & 1) * (h - 6));
                     pts[2 * i].X = ScreenXFromSample(Disp.ScrollPos + i);
                     pts[2 * i].Y = y;
                     pts[2 * i + 1].X = ScreenXFromSample(Disp.ScrollPos + i + 1);
@@ -127,7 +132,7 @@ namespace MSO1800
             g.ResetClip();
         }
 
-        private void DrawMarks(Graphics g, DSODataType d)
+        private void DrawMarks(Graphics g)
         {
             Rectangle r = Disp.DataDSOArea;
             Rectangle a = Disp.DataArea;
@@ -137,9 +142,9 @@ namespace MSO1800
             g.DrawLines(Setup.PenTrig, pointsCurTTime);
             g.DrawString("T", Disp.FontText, Brushes.Red, pointsCurTTime[0].X + 2, a.Top);
 
-            if ((d.TrigChan == DLPlatform.CH1 || d.TrigChan == DLPlatform.CH2) && r.Height > 0)
+            if ((HW.vars.DSOD[ActiveMSO].TrigChan == DLPlatform.CH1 || HW.vars.DSOD[ActiveMSO].TrigChan == DLPlatform.CH2) && r.Height > 0)
             {
-                int y = CalcScreenPosFromVoltage(r.Top, r.Height, d.TrigLevel[d.TrigChan] + d.OffsetDbl[d.TrigChan], d.vDiv[d.TrigChan], ActiveMSO);
+                int y = CalcScreenPosFromVoltage(r.Top, r.Height, HW.vars.DSOD[ActiveMSO].TrigLevel[HW.vars.DSOD[ActiveMSO].TrigChan] + HW.vars.DSOD[ActiveMSO].OffsetDbl[HW.vars.DSOD[ActiveMSO].TrigChan], HW.vars.DSOD[ActiveMSO].vDiv[HW.vars.DSOD[ActiveMSO].TrigChan], ActiveMSO);
                 pointsTrigVolts[0] = new Point(r.Right - 20, y);
                 pointsTrigVolts[1] = new Point(r.Right, y);
                 g.DrawLines(Setup.PenTrig, pointsTrigVolts);
@@ -173,15 +178,6 @@ namespace MSO1800
                     pointsCurBVolts[1] = new Point(r.Right, y);
                     g.DrawLines(Setup.PenCurB, pointsCurBVolts);
                 }
-                // Offset marks at the left edge, one per displayed channel.
-                for (byte ch = 0; ch < 2; ch++)
-                {
-                    if (d.Display[ch])
-                    {
-                        int y = CalcScreenPosFromVoltage(r.Top, r.Height, d.OffsetDbl[ch], d.vDiv[ch], ActiveMSO);
-                        g.DrawString((ch + 1).ToString() + ">", Disp.FontText, ch == 0 ? Setup.BrushCH1 : Setup.BrushCH2, r.Left - 22, y - 7);
-                    }
-                }
             }
         }
 
@@ -196,18 +192,18 @@ namespace MSO1800
         /// <summary>
         /// Volt cursor value on the active channel, with its offset taken off.
         /// </summary>
-        private double CursorVolts(double raw, DSODataType d)
+        private double CursorVolts(double raw)
         {
-            return (raw - 512.0) * Disp.NumDivisionsTall / 1024.0 * d.vDiv[d.ActiveCh] - d.OffsetDbl[d.ActiveCh];
+            return (raw - 512.0) * Disp.NumDivisionsTall / 1024.0 * HW.vars.DSOD[ActiveMSO].vDiv[HW.vars.DSOD[ActiveMSO].ActiveCh] - HW.vars.DSOD[ActiveMSO].OffsetDbl[HW.vars.DSOD[ActiveMSO].ActiveCh];
         }
 
-        private void DrawReadouts(Graphics g, DSODataType d)
+        private void DrawReadouts(Graphics g)
         {
             string stg = "";
             double ta = SampleTime(Disp.CurAPos);
             double tb = SampleTime(Disp.CurBPos);
-            double va = CursorVolts(Disp.CurAVoltsPosDbl, d);
-            double vb = CursorVolts(Disp.CurBVoltsPosDbl, d);
+            double va = CursorVolts(Disp.CurAVoltsPosDbl);
+            double vb = CursorVolts(Disp.CurBVoltsPosDbl);
             if (Disp.Measurements[(int)MeasurementDefines.DispCurA])
             {
                 stg += "A: " + FormatUnits(ta / 1e9, "s") + "  " + FormatUnits(va / 1000, "V") + "   ";
@@ -221,7 +217,6 @@ namespace MSO1800
                 stg += "A-B: " + FormatUnits((ta - tb) / 1e9, "s") + "  " + FormatUnits((va - vb) / 1000, "V");
             }
             g.DrawString(stg, Disp.FontText, Setup.BrushText, Disp.DataArea.X + 4, Disp.DataArea.Y + 2);
-            g.DrawString("A1 " + FormatUnits(d.vDiv[0] / 1000, "V") + "/div   A2 " + FormatUnits(d.vDiv[1] / 1000, "V") + "/div   " + knobRate.ItemStgList[knobRate.Value], Disp.FontText, Setup.BrushText, Disp.DataArea.X + 4, Disp.DataArea.Bottom - 16);
         }
 
         /// <summary>

@@ -136,11 +136,6 @@ namespace MSO1800
             SetCoupling(DLPlatform.CH1, 0);
         }
 
-        private void toolStripCoupleAC2_Click(object sender, EventArgs e)
-        {
-            SetCoupling(DLPlatform.CH2, 0x80);
-        }
-
         private void toolStripCoupleDC2_Click(object sender, EventArgs e)
         {
             SetCoupling(DLPlatform.CH2, 0);
@@ -159,7 +154,6 @@ namespace MSO1800
             }
             else
             {
-                toolStripCoupleAC2.Checked = (mode != 0);
                 toolStripCoupleDC2.Checked = (mode == 0);
             }
             MarkHardwareChanged();
@@ -268,8 +262,16 @@ namespace MSO1800
         private void SetCaptureMode(int mode)
         {
             HW.vars.CaptureMode = mode;
-            btnAuto.BackColor = (mode == 1) ? Color.LightGreen : SystemColors.Control;
-            btnNormal.BackColor = (mode == 0) ? Color.LightGreen : SystemColors.Control;
+            btnAuto.BackColor = SystemColors.Control;
+            btnNormal.BackColor = SystemColors.Control;
+            if (mode == 1)
+            {
+                btnAuto.BackColor = Color.LightGreen;
+            }
+            else if (mode == 0)
+            {
+                btnNormal.BackColor = Color.LightGreen;
+            }
             MarkHardwareChanged();
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
 using System.Windows.Forms;
 
 namespace MSO1800
@@ -54,13 +53,12 @@ namespace MSO1800
         private void FileLoadBasicSettings()
         {
             Dictionary<string, string> vals = FileReadValues(SettingsFilePath());
-            DSODataType d = HW.vars.DSOD[ActiveMSO];
             Disp.CurAPos = (int)FileValue(vals, "CurAPos", Disp.CurAPos);
             Disp.CurBPos = (int)FileValue(vals, "CurBPos", Disp.CurBPos);
             Disp.CurAVoltsPosDbl = FileValue(vals, "CurAVolts", Disp.CurAVoltsPosDbl);
             Disp.CurBVoltsPosDbl = FileValue(vals, "CurBVolts", Disp.CurBVoltsPosDbl);
-            d.Display[0] = FileValue(vals, "Display0", d.Display[0] ? 1 : 0) != 0;
-            d.Display[1] = FileValue(vals, "Display1", d.Display[1] ? 1 : 0) != 0;
+            HW.vars.DSOD[ActiveMSO].Display[0] = FileValue(vals, "Display0", System.Convert.ToDouble(HW.vars.DSOD[ActiveMSO].Display[0])) != 0;
+            HW.vars.DSOD[ActiveMSO].Display[1] = FileValue(vals, "Display1", System.Convert.ToDouble(HW.vars.DSOD[ActiveMSO].Display[1])) != 0;
         }
 
         /// <summary>
@@ -70,7 +68,6 @@ namespace MSO1800
         private void FileOpenBody(string path)
         {
             Dictionary<string, string> vals = FileReadValues(path);
-            DSODataType d = HW.vars.DSOD[ActiveMSO];
             int ch, i;
             if (vals.Count == 0)
             {
@@ -81,26 +78,40 @@ namespace MSO1800
             for (ch = 0; ch < 2; ch++)
             {
                 tabVertical.SelectTab(ch);
-                SetProbe(FileValue(vals, "Probe" + ch, d.ProbeAttn[ch]));
-                d.vDiv[ch] = FindNearestVDiv(FileValue(vals, "VDiv" + ch, d.vDiv[ch]), (byte)ch);
+                SetProbe(FileValue(vals, "Probe" + ch, HW.vars.DSOD[ActiveMSO].ProbeAttn[ch]));
+                HW.vars.DSOD[ActiveMSO].vDiv[ch] = FindNearestVDiv(FileValue(vals, "VDiv" + ch, HW.vars.DSOD[ActiveMSO].vDiv[ch]), (byte)ch);
                 SetupKnobOffset((byte)ch);
-                d.OffsetDbl[ch] = FindNearestOffset(FileValue(vals, "Offset" + ch, d.OffsetDbl[ch]), (byte)ch);
-                SetCoupling((byte)ch, (byte)FileValue(vals, "Coupling" + ch, d.ACDCMode[ch]));
-                d.Display[ch] = FileValue(vals, "Display" + ch, d.Display[ch] ? 1 : 0) != 0;
+                HW.vars.DSOD[ActiveMSO].OffsetDbl[ch] = FindNearestOffset(FileValue(vals, "Offset" + ch, HW.vars.DSOD[ActiveMSO].OffsetDbl[ch]), (byte)ch);
+                SetCoupling((byte)ch, (byte)FileValue(vals, "Coupling" + ch, HW.vars.DSOD[ActiveMSO].ACDCMode[ch]));
+                HW.vars.DSOD[ActiveMSO].Display[ch] = FileValue(vals, "Display" + ch, System.Convert.ToDouble(HW.vars.DSOD[ActiveMSO].Display[ch])) != 0;
             }
             tabVertical.SelectTab(0);
-            (d.Display[0] ? CH1DispOn : CH1DispOff).PerformClick();
-            (d.Display[1] ? CH2DispOn : CH2DispOff).PerformClick();
+            if (HW.vars.DSOD[ActiveMSO].Display[0])
+            {
+                CH1DispOn.PerformClick();
+            }
+            else
+            {
+                CH1DispOff.PerformClick();
+            }
+            if (HW.vars.DSOD[ActiveMSO].Display[1])
+            {
+                CH2DispOn.PerformClick();
+            }
+            else
+            {
+                CH2DispOff.PerformClick();
+            }
             if (vals.ContainsKey("TrigWord"))
             {
                 tbTrigWord.Text = vals["TrigWord"];
                 tbTrigWord_Leave(this, EventArgs.Empty);
             }
-            tbTrigWidth.Text = FileValue(vals, "TrigWidth", d.TrigWidth).ToString();
-            SetTrigMode((int)FileValue(vals, "TrigMode", d.TrigModeDSO));
-            SetTrigChan((int)FileValue(vals, "TrigChan", d.TrigChan));
-            SetTrigSlope((byte)FileValue(vals, "TrigSlope", d.TrigSlope[d.TrigChan]));
-            SetKnobTriggerLevelPosition(FileValue(vals, "TrigLevel", d.TrigLevel[d.TrigChan]));
+            tbTrigWidth.Text = FileValue(vals, "TrigWidth", HW.vars.DSOD[ActiveMSO].TrigWidth).ToString();
+            SetTrigMode((int)FileValue(vals, "TrigMode", HW.vars.DSOD[ActiveMSO].TrigModeDSO));
+            SetTrigChan((int)FileValue(vals, "TrigChan", HW.vars.DSOD[ActiveMSO].TrigChan));
+            SetTrigSlope((byte)FileValue(vals, "TrigSlope", HW.vars.DSOD[ActiveMSO].TrigSlope[HW.vars.DSOD[ActiveMSO].TrigChan]));
+            SetKnobTriggerLevelPosition(FileValue(vals, "TrigLevel", HW.vars.DSOD[ActiveMSO].TrigLevel[HW.vars.DSOD[ActiveMSO].TrigChan]));
             SetCaptureMode((int)FileValue(vals, "CaptureMode", HW.vars.CaptureMode));
             Disp.CurAPos = sbTimeCurA.Value = (int)FileValue(vals, "CurAPos", Disp.CurAPos);
             Disp.CurBPos = sbTimeCurB.Value = (int)FileValue(vals, "CurBPos", Disp.CurBPos);
@@ -112,12 +123,12 @@ namespace MSO1800
                 string[][] data = { vals["AnalogData0"].Split(','), vals["AnalogData1"].Split(','), vals["LogicData"].Split(',') };
                 for (i = 0; i < 1024 && i < data[0].Length && i < data[1].Length && i < data[2].Length; i++)
                 {
-                    d.AnalogData[0][i] = UInt16.Parse(data[0][i]);
-                    d.AnalogData[1][i] = UInt16.Parse(data[1][i]);
-                    d.LogicData[i] = byte.Parse(data[2][i]);
+                    HW.vars.DSOD[ActiveMSO].AnalogData[0][i] = UInt16.Parse(data[0][i]);
+                    HW.vars.DSOD[ActiveMSO].AnalogData[1][i] = UInt16.Parse(data[1][i]);
+                    HW.vars.DSOD[ActiveMSO].LogicData[i] = byte.Parse(data[2][i]);
                 }
                 HW.VoltageConvert(timer1, ActiveMSO);
-                d.DataValid = true;
+                HW.vars.DSOD[ActiveMSO].DataValid = true;
             }
             RefreshScreen();
         }
@@ -127,37 +138,49 @@ namespace MSO1800
         /// </summary>
         private void FileSaveBody(string path)
         {
-            DSODataType d = HW.vars.DSOD[ActiveMSO];
-            StringBuilder sb = new StringBuilder();
-            sb.AppendLine("FileVersion=" + FileVersion);
-            sb.AppendLine("Rate=" + knobRate.Value);
-            for (int ch = 0; ch < 2; ch++)
+            StreamWriter sw = new StreamWriter(path);
+            int ch, i;
+            sw.WriteLine("FileVersion=" + FileVersion);
+            sw.WriteLine("Rate=" + knobRate.Value);
+            for (ch = 0; ch < 2; ch++)
             {
-                sb.AppendLine("VDiv" + ch + "=" + d.vDiv[ch].ToString(cultureUSFmt));
-                sb.AppendLine("Offset" + ch + "=" + d.OffsetDbl[ch].ToString(cultureUSFmt));
-                sb.AppendLine("Probe" + ch + "=" + d.ProbeAttn[ch].ToString(cultureUSFmt));
-                sb.AppendLine("Coupling" + ch + "=" + d.ACDCMode[ch]);
-                sb.AppendLine("Display" + ch + "=" + (d.Display[ch] ? 1 : 0));
+                sw.WriteLine("VDiv" + ch + "=" + HW.vars.DSOD[ActiveMSO].vDiv[ch].ToString(cultureUSFmt));
+                sw.WriteLine("Offset" + ch + "=" + HW.vars.DSOD[ActiveMSO].OffsetDbl[ch].ToString(cultureUSFmt));
+                sw.WriteLine("Probe" + ch + "=" + HW.vars.DSOD[ActiveMSO].ProbeAttn[ch].ToString(cultureUSFmt));
+                sw.WriteLine("Coupling" + ch + "=" + HW.vars.DSOD[ActiveMSO].ACDCMode[ch]);
+                sw.WriteLine("Display" + ch + "=" + System.Convert.ToInt32(HW.vars.DSOD[ActiveMSO].Display[ch]));
             }
-            sb.AppendLine("TrigChan=" + d.TrigChan);
-            sb.AppendLine("TrigSlope=" + d.TrigSlope[d.TrigChan]);
-            sb.AppendLine("TrigLevel=" + d.TrigLevel[d.TrigChan].ToString(cultureUSFmt));
-            sb.AppendLine("TrigMode=" + d.TrigModeDSO);
-            sb.AppendLine("TrigWidth=" + d.TrigWidth);
-            sb.AppendLine("TrigWord=" + d.TrigLAWord);
-            sb.AppendLine("TrigPosition=" + HW.vars.TrigPosition);
-            sb.AppendLine("CaptureMode=" + HW.vars.CaptureMode);
-            sb.AppendLine("CurAPos=" + Disp.CurAPos);
-            sb.AppendLine("CurBPos=" + Disp.CurBPos);
-            sb.AppendLine("CurAVolts=" + Disp.CurAVoltsPosDbl.ToString(cultureUSFmt));
-            sb.AppendLine("CurBVolts=" + Disp.CurBVoltsPosDbl.ToString(cultureUSFmt));
-            if (d.DataValid)
+            sw.WriteLine("TrigChan=" + HW.vars.DSOD[ActiveMSO].TrigChan);
+            sw.WriteLine("TrigSlope=" + HW.vars.DSOD[ActiveMSO].TrigSlope[HW.vars.DSOD[ActiveMSO].TrigChan]);
+            sw.WriteLine("TrigLevel=" + HW.vars.DSOD[ActiveMSO].TrigLevel[HW.vars.DSOD[ActiveMSO].TrigChan].ToString(cultureUSFmt));
+            sw.WriteLine("TrigMode=" + HW.vars.DSOD[ActiveMSO].TrigModeDSO);
+            sw.WriteLine("TrigWidth=" + HW.vars.DSOD[ActiveMSO].TrigWidth);
+            sw.WriteLine("TrigWord=" + HW.vars.DSOD[ActiveMSO].TrigLAWord);
+            sw.WriteLine("TrigPosition=" + HW.vars.TrigPosition);
+            sw.WriteLine("CaptureMode=" + HW.vars.CaptureMode);
+            sw.WriteLine("CurAPos=" + Disp.CurAPos);
+            sw.WriteLine("CurBPos=" + Disp.CurBPos);
+            sw.WriteLine("CurAVolts=" + Disp.CurAVoltsPosDbl.ToString(cultureUSFmt));
+            sw.WriteLine("CurBVolts=" + Disp.CurBVoltsPosDbl.ToString(cultureUSFmt));
+            if (HW.vars.DSOD[ActiveMSO].DataValid)
             {
-                sb.AppendLine("AnalogData0=" + string.Join(",", Array.ConvertAll(d.AnalogData[0], v => v.ToString()), 0, 1024));
-                sb.AppendLine("AnalogData1=" + string.Join(",", Array.ConvertAll(d.AnalogData[1], v => v.ToString()), 0, 1024));
-                sb.AppendLine("LogicData=" + string.Join(",", d.LogicData));
+                for (ch = 0; ch < 2; ch++)
+                {
+                    sw.Write("AnalogData" + ch + "=" + HW.vars.DSOD[ActiveMSO].AnalogData[ch][0]);
+                    for (i = 1; i < 1024; i++)
+                    {
+                        sw.Write("," + HW.vars.DSOD[ActiveMSO].AnalogData[ch][i]);
+                    }
+                    sw.WriteLine();
+                }
+                sw.Write("LogicData=" + HW.vars.DSOD[ActiveMSO].LogicData[0]);
+                for (i = 1; i < 1024; i++)
+                {
+                    sw.Write("," + HW.vars.DSOD[ActiveMSO].LogicData[i]);
+                }
+                sw.WriteLine();
             }
-            File.WriteAllText(path, sb.ToString());
+            sw.Close();
         }
 
         /// <summary>

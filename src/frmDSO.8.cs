@@ -18,18 +18,17 @@ namespace MSO1800
         /// </summary>
         public void CalcFFT(int unit)
         {
-            DSODataType d = HW.vars.DSOD[unit];
             if (unit != ActiveMSO)
             {
                 return;
             }
             for (byte ch = 0; ch < 2; ch++)
             {
-                if (d.Display[ch])
+                if (HW.vars.DSOD[unit].Display[ch])
                 {
-                    FFTDlg.FFTR2Dif(d.AnalogData[ch], FFTDataRe[ch], FFTDataIm[ch], d.FFTAvgRe[ch], FFTMemRe, false, 512,
-                        toolStripFFTWindow.SelectedIndex, 1024, HW.GetVbit(timer1, ch, unit) * d.ProbeAttn[ch], d.vDiv[ch],
-                        ref FFTDCComp[ch], toolStripFFTType.SelectedIndex, HW.vars.sampleInterval, d.FFTAVGCaptureCount[ch], d.FFTAvgStat[ch]);
+                    FFTDlg.FFTR2Dif(HW.vars.DSOD[unit].AnalogData[ch], FFTDataRe[ch], FFTDataIm[ch], HW.vars.DSOD[unit].FFTAvgRe[ch], FFTMemRe, false, 512,
+                        toolStripFFTWindow.SelectedIndex, 1024, HW.GetVbit(timer1, ch, unit) * HW.vars.DSOD[unit].ProbeAttn[ch], HW.vars.DSOD[unit].vDiv[ch],
+                        ref FFTDCComp[ch], toolStripFFTType.SelectedIndex, HW.vars.sampleInterval, HW.vars.DSOD[unit].FFTAVGCaptureCount[ch], HW.vars.DSOD[unit].FFTAvgStat[ch]);
                 }
             }
         }
@@ -82,26 +81,42 @@ namespace MSO1800
         /// volts with 1 mV .. 1 V/div from the bottom. Bins 0..511 span the width right of
         /// MarginLeftFFT.
         /// </summary>
-        private void DrawFFT(Graphics g, DSODataType d)
+        private void DrawFFT(Graphics g)
         {
             Rectangle r = Disp.DataDSOArea;
             int x0 = r.X + Disp.MarginLeftFFT;
             int w = r.Width - Disp.MarginLeftFFT;
             bool dB = (toolStripFFTType.SelectedIndex <= 1);
             double[] linScale = { 0.001, 0.01, 0.1, 1.0 };
-            double perDiv = dB ? (Disp.FFTVertZoomDex == 1 ? 20.0 : 10.0) : linScale[Math.Max(Disp.FFTVertZoomDex - 2, 0)];
-            double top = dB ? 20.0 : perDiv * Disp.NumDivisionsTall;
+            double perDiv = 10.0;
+            double top = 20.0;
             Point[] pts = new Point[512];
             bool[] show = { FFTDispFFT.Checked, FFTDispFFT2.Checked };
 
+            if (dB && Disp.FFTVertZoomDex == 1)
+            {
+                perDiv = 20.0;
+            }
+            else if (!dB)
+            {
+                perDiv = linScale[Math.Max(Disp.FFTVertZoomDex - 2, 0)];
+                top = perDiv * Disp.NumDivisionsTall;
+            }
             for (int i = 0; i <= Disp.NumDivisionsTall; i++)
             {
                 double val = top - i * perDiv;
-                g.DrawString(dB ? val.ToString() + "dB" : FormatUnits(val, "V"), Disp.FontText, Setup.BrushText, r.X, (int)(r.Y + i * Disp.DivHeight) - 7);
+                if (dB)
+                {
+                    g.DrawString(val.ToString() + "dB", Disp.FontText, Setup.BrushText, r.X, (int)(r.Y + i * Disp.DivHeight) - 7);
+                }
+                else
+                {
+                    g.DrawString(FormatUnits(val, "V"), Disp.FontText, Setup.BrushText, r.X, (int)(r.Y + i * Disp.DivHeight) - 7);
+                }
             }
             for (byte ch = 0; ch < 2; ch++)
             {
-                if (!(d.Display[ch] && show[ch] && d.DataValid))
+                if (!(HW.vars.DSOD[ActiveMSO].Display[ch] && show[ch] && HW.vars.DSOD[ActiveMSO].DataValid))
                 {
                     continue;
                 }
@@ -111,7 +126,14 @@ namespace MSO1800
                     pts[k].X = x0 + k * w / 512;
                     pts[k].Y = (int)Math.Max(r.Top, Math.Min(r.Bottom, y));
                 }
-                g.DrawLines(ch == 0 ? Setup.PenCH1 : Setup.PenCH2, pts);
+                if (ch == 0)
+                {
+                    g.DrawLines(Setup.PenCH1, pts);
+                }
+                else
+                {
+                    g.DrawLines(Setup.PenCH2, pts);
+                }
             }
             g.DrawString("0 .. " + FormatUnits(0.5e9 / HW.vars.sampleInterval * HW.vars.RisFactor, "Hz"), Disp.FontText, Setup.BrushText, x0 + 4, r.Bottom - 16);
         }

@@ -10,16 +10,15 @@ namespace MSO1800
 
         private void bReadEprom_Click(object sender, EventArgs e)
         {
-            DSODataType d = HW.vars.DSOD[0];
             HW.ReadEprom(HW.vars.serialPort1[0], timer1, 0);
-            tbCalVbit_CH1.Text = d.vbit[0].ToString();
-            tbCalVbit10_CH1.Text = d.vbitDiv10[0].ToString();
-            tbCalVbit_CH2.Text = d.vbit[1].ToString();
-            tbCalVbit10_CH2.Text = d.vbitDiv10[1].ToString();
-            tbCalOffset_CH1.Text = "OVB=" + d.OffsetVBit[0] + " OC=" + d.OffsetCenterVal[0];
-            tbCalOffset10_CH1.Text = "OVB=" + d.OffsetVBitDiv10[0] + " OC=" + d.OffsetCenterValDiv10[0];
-            tbCalOffset_CH2.Text = "OVB=" + d.OffsetVBit[1] + " OC=" + d.OffsetCenterVal[1];
-            tbCalOffset10_CH2.Text = "OVB=" + d.OffsetVBitDiv10[1] + " OC=" + d.OffsetCenterValDiv10[1];
+            tbCalVbit_CH1.Text = HW.vars.DSOD[0].vbit[0].ToString();
+            tbCalVbit10_CH1.Text = HW.vars.DSOD[0].vbitDiv10[0].ToString();
+            tbCalVbit_CH2.Text = HW.vars.DSOD[0].vbit[1].ToString();
+            tbCalVbit10_CH2.Text = HW.vars.DSOD[0].vbitDiv10[1].ToString();
+            tbCalOffset_CH1.Text = "OVB=" + HW.vars.DSOD[0].OffsetVBit[0] + " OC=" + HW.vars.DSOD[0].OffsetCenterVal[0];
+            tbCalOffset10_CH1.Text = "OVB=" + HW.vars.DSOD[0].OffsetVBitDiv10[0] + " OC=" + HW.vars.DSOD[0].OffsetCenterValDiv10[0];
+            tbCalOffset_CH2.Text = "OVB=" + HW.vars.DSOD[0].OffsetVBit[1] + " OC=" + HW.vars.DSOD[0].OffsetCenterVal[1];
+            tbCalOffset10_CH2.Text = "OVB=" + HW.vars.DSOD[0].OffsetVBitDiv10[1] + " OC=" + HW.vars.DSOD[0].OffsetCenterValDiv10[1];
         }
 
         private void btnCalibrate_Click(object sender, EventArgs e)
@@ -44,10 +43,9 @@ namespace MSO1800
         /// </summary>
         private void StartOffsetCal(byte chan)
         {
-            DSODataType d = HW.vars.DSOD[ActiveMSO];
             // CalBody walks each stage from its stored code but judges the first step by a capture
             // taken at the code in use, so all three stages start from that code.
-            d.CalOffsetDacTop[chan] = d.CalOffsetDacCenter[chan] = d.CalOffsetDacBottom[chan] = d.OffsetDacVal[chan];
+            HW.vars.DSOD[ActiveMSO].CalOffsetDacTop[chan] = HW.vars.DSOD[ActiveMSO].CalOffsetDacCenter[chan] = HW.vars.DSOD[ActiveMSO].CalOffsetDacBottom[chan] = HW.vars.DSOD[ActiveMSO].OffsetDacVal[chan];
             tabVertical.SelectTab(chan);
             HW.vars.DSOD[ActiveMSO].ActiveCh = chan;
             HW.vars.DSOD[ActiveMSO].CalStage = 1;
@@ -65,13 +63,15 @@ namespace MSO1800
         /// </summary>
         private void CalOffsetNext()
         {
-            DSODataType d = HW.vars.DSOD[ActiveMSO];
-            // Once done, the next capture sets the offset DACs from the new values again.
-            d.HardwareNeedsConfiguringMSO |= !d.CalibrateDSOOffset && !d.CalibrateDSOOffsetDiv10;
-            if (CalOffsetCH2Next && !d.CalibrateDSOOffset && !d.CalibrateDSOOffsetDiv10)
+            if (!HW.vars.DSOD[ActiveMSO].CalibrateDSOOffset && !HW.vars.DSOD[ActiveMSO].CalibrateDSOOffsetDiv10)
             {
-                CalOffsetCH2Next = false;
-                StartOffsetCal(DLPlatform.CH2);
+                // Once done, the next capture sets the offset DACs from the new values again.
+                HW.vars.DSOD[ActiveMSO].HardwareNeedsConfiguringMSO = true;
+                if (CalOffsetCH2Next)
+                {
+                    CalOffsetCH2Next = false;
+                    StartOffsetCal(DLPlatform.CH2);
+                }
             }
         }
 

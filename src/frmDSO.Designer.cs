@@ -40,7 +40,6 @@ namespace MSO1800
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.toolStripCoupleAC = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripCoupleDC = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripCoupleAC2 = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripCoupleDC2 = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuTrigger = new System.Windows.Forms.ToolStripMenuItem();
             this.TrigEdgeRising = new System.Windows.Forms.ToolStripMenuItem();
@@ -194,7 +193,6 @@ namespace MSO1800
             this.toolStripSeparator2,
             this.toolStripCoupleAC,
             this.toolStripCoupleDC,
-            this.toolStripCoupleAC2,
             this.toolStripCoupleDC2});
             this.mnuChannel.Name = "mnuChannel";
             this.mnuChannel.Size = new System.Drawing.Size(63, 20);
@@ -265,13 +263,6 @@ namespace MSO1800
             this.toolStripCoupleDC.Size = new System.Drawing.Size(180, 22);
             this.toolStripCoupleDC.Text = "A1 DC";
             this.toolStripCoupleDC.Click += new System.EventHandler(this.toolStripCoupleDC_Click);
-            // 
-            // toolStripCoupleAC2
-            // 
-            this.toolStripCoupleAC2.Name = "toolStripCoupleAC2";
-            this.toolStripCoupleAC2.Size = new System.Drawing.Size(180, 22);
-            this.toolStripCoupleAC2.Text = "A2 AC";
-            this.toolStripCoupleAC2.Click += new System.EventHandler(this.toolStripCoupleAC2_Click);
             // 
             // toolStripCoupleDC2
             // 
@@ -614,11 +605,7 @@ namespace MSO1800
             // cbTrigDelay
             // 
             this.cbTrigDelay.Items.AddRange(new object[] {
-            "0",
-            "1",
-            "2",
-            "5",
-            "10"});
+            "0"});
             this.cbTrigDelay.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.cbTrigDelay.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbTrigDelay.FormattingEnabled = true;
@@ -1564,7 +1551,6 @@ namespace MSO1800
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
         private System.Windows.Forms.ToolStripMenuItem toolStripCoupleAC;
         private System.Windows.Forms.ToolStripMenuItem toolStripCoupleDC;
-        private System.Windows.Forms.ToolStripMenuItem toolStripCoupleAC2;
         private System.Windows.Forms.ToolStripMenuItem toolStripCoupleDC2;
         private System.Windows.Forms.ToolStripMenuItem mnuTrigger;
         private System.Windows.Forms.ToolStripMenuItem TrigEdgeRising;

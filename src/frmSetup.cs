@@ -32,24 +32,23 @@ namespace MSO1800
         /// </summary>
         public void SetDefaults()
         {
-            hwvarType vars = frm1.HW.vars;
             for (int m = 0; m < 8; m++)
             {
                 for (int ch = 0; ch < 2; ch++)
                 {
-                    vars.DSOD[m].ProbeAttn[ch] = 1;
-                    vars.DSOD[m].vDiv[ch] = 500;
-                    vars.DSOD[m].OffsetDbl[ch] = 0;
-                    vars.DSOD[m].Display[ch] = true;
+                    frm1.HW.vars.DSOD[m].ProbeAttn[ch] = 1;
+                    frm1.HW.vars.DSOD[m].vDiv[ch] = 500;
+                    frm1.HW.vars.DSOD[m].OffsetDbl[ch] = 0;
+                    frm1.HW.vars.DSOD[m].Display[ch] = true;
                 }
-                vars.DSOD[m].TrigChan = DLPlatform.CH1;
-                vars.DSOD[m].TrigSlope[DLPlatform.CH1] = 0;
-                vars.DSOD[m].TrigLevel[DLPlatform.CH1] = 0;
-                vars.DSOD[m].TrigLAWord = "XXXXXXXX";
-                vars.DSOD[m].HardwareNeedsConfiguringMSO = true;
+                frm1.HW.vars.DSOD[m].TrigChan = DLPlatform.CH1;
+                frm1.HW.vars.DSOD[m].TrigSlope[DLPlatform.CH1] = 0;
+                frm1.HW.vars.DSOD[m].TrigLevel[DLPlatform.CH1] = 0;
+                frm1.HW.vars.DSOD[m].TrigLAWord = "XXXXXXXX";
+                frm1.HW.vars.DSOD[m].HardwareNeedsConfiguringMSO = true;
             }
-            vars.TrigPosition = 500;
-            vars.RisFactor = 1;
+            frm1.HW.vars.TrigPosition = 500;
+            frm1.HW.vars.RisFactor = 1;
 
             frm1.SetupKnobVDiv();
             frm1.SetupKnobOffset(DLPlatform.CH1);

@@ -15,7 +15,11 @@ namespace MSO1800
         public void ConfigureTriggerHardware(System.Windows.Forms.Timer timer1, ref string Buf, int UnitNum)
         {
             int chan = vars.DSOD[UnitNum].TrigChan;
-            byte levelChan = AnalogTrigChan(UnitNum) ? (byte)chan : (byte)0;
+            byte levelChan = 0;
+            if (AnalogTrigChan(UnitNum))
+            {
+                levelChan = (byte)chan;
+            }
             UInt16 level = CalcRawValueFromVoltage(timer1, vars.DSOD[UnitNum].TrigLevel[chan] + vars.DSOD[UnitNum].OffsetDbl[levelChan], levelChan, UnitNum);
             byte ctl = (byte)((chan & 0x07) | ((vars.DSOD[UnitNum].TrigSlope[chan] & 0x01) << 3) | (vars.DSOD[UnitNum].SlowMode & 0x20) | ((vars.DSOD[UnitNum].TrigModeDSO & 0x03) << 6));
 

@@ -989,15 +989,13 @@ namespace MSO1800
                 }
                 ResetFSM(vars.serialPort1[i], timer1, vars.DSOD[i].HardwareStatus, vars.DSOD[i].DSOCtlBase, i);
                 if (vars.DSOD[i].HardwareStatus == vars.HARDWARE_FOUND)
+                try
                 {
-                    try
-                    {
-                        vars.serialPort1[i].DiscardInBuffer();
-                    }
-                    catch
-                    {
-                        MessageBox.Show("serial error (3)");
-                    }
+                    vars.serialPort1[i].DiscardInBuffer();
+                }
+                catch
+                {
+                    MessageBox.Show("serial error (3)");
                 }
             }
         }
@@ -1032,15 +1030,13 @@ namespace MSO1800
                 }
 
                 if (vars.DSOD[i].HardwareStatus == vars.HARDWARE_FOUND)
+                try
                 {
-                    try
-                    {
-                        vars.serialPort1[i].DiscardInBuffer();
-                    }
-                    catch
-                    {
-                        MessageBox.Show("serial error (5)");
-                    }
+                    vars.serialPort1[i].DiscardInBuffer();
+                }
+                catch
+                {
+                    MessageBox.Show("serial error (5)");
                 }
                 DSOGoLoop(vars.serialPort1[i], timer1, i);
             }
@@ -1061,15 +1057,13 @@ namespace MSO1800
                 {
                     ResetFSM(SerialP1, timer1, vars.DSOD[UnitNum].HardwareStatus, vars.DSOD[UnitNum].DSOCtlBase, UnitNum);
                     if (vars.DSOD[UnitNum].HardwareStatus == vars.HARDWARE_FOUND)
+                    try
                     {
-                        try
-                        {
-                            SerialP1.DiscardInBuffer();
-                        }
-                        catch
-                        {
-                            MessageBox.Show("serial error(6)");
-                        }
+                        SerialP1.DiscardInBuffer();
+                    }
+                    catch
+                    {
+                        MessageBox.Show("serial error(6)");
                     }
                     ConfigureHardwareMSO(SerialP1, timer1, UnitNum);
                 }
@@ -2154,8 +2148,8 @@ namespace MSO1800
             return gotStat;
         }
         /// <summary>
-        /// Picks the demo generator by trigger channel. Channel 0 uses the pulse generator in modes
-        /// 1 and 2 and the sine otherwise; channel 2 uses the logic counter. For 3 and 4 the data
+        /// Picks the demo generator by trigger channel. Channels 0 and 1 use the pulse generator in
+        /// modes 1 and 2 and the sine otherwise; channel 2 uses the logic counter. For 3 and 4 the data
         /// are left as they are but reported valid, with a note.
         /// </summary>
         public bool SimulateData(System.Windows.Forms.Timer timer1, ref string StatusStg, int UnitNum)

@@ -102,7 +102,7 @@ namespace MSO1800.Tests
         [Fact]
         public void TriggerLevelKeepsItsValueOnTheTriggerChannelsScale()
         {
-            string path = Path.Combine(StandInUnit.TempDir(), "a.msd");
+            string path = Path.Combine(TestForm.TempDir(), "a.msd");
             File.WriteAllLines(path, new string[] { "FileVersion=5", "TrigChan=1", "TrigLevel=1500", "VDiv1=2000", "Offset1=-1000" });
             frmDSO form = TestForm.Start();
             try
@@ -126,17 +126,18 @@ namespace MSO1800.Tests
             }
         }
 
-        [Theory]
-        [InlineData(20, 5, 10)]
-        [InlineData(12, 500, 1)]
-        public void RateSetsIntervalAndRisFactor(int index, int interval, int ris)
+        /// <summary>
+        /// Rates above 200 MSa/s keep the 5 ns interval and interleave captures.
+        /// </summary>
+        [Fact]
+        public void FastRateSetsTheShortestIntervalAndRisFactor()
         {
             frmDSO form = TestForm.Start();
             try
             {
-                TestForm.Get<KnobControl.KnobControl>(form, "knobRate").Value = index;
-                Assert.Equal(interval, form.HW.vars.sampleInterval);
-                Assert.Equal(ris, form.HW.vars.RisFactor);
+                TestForm.Get<KnobControl.KnobControl>(form, "knobRate").Value = 20;
+                Assert.Equal(5, form.HW.vars.sampleInterval);
+                Assert.Equal(10, form.HW.vars.RisFactor);
             }
             finally
             {

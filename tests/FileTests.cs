@@ -14,13 +14,13 @@ namespace MSO1800.Tests
         [Fact]
         public void SavedFileOpensInANewWindowWithItsSettingsAndCapture()
         {
-            string path = Path.Combine(Path.GetTempPath(), "FileTests_roundtrip.msd");
+            string path = Path.Combine(TestForm.TempDir(), "roundtrip.msd");
             frmDSO form = TestForm.Start();
             DSODataType saved;
             try
             {
                 TestForm.Get<KnobControl.KnobControl>(form, "knobVDiv").Value = 5;
-                TestForm.Get<ToolStripMenuItem>(form, "toolStripCoupleAC2").PerformClick();
+                TestForm.Get<ToolStripMenuItem>(form, "toolStripCoupleDC").PerformClick();
                 TestForm.Get<ToolStripMenuItem>(form, "TrigModePulseLT").PerformClick();
                 TestForm.Get<ToolStripMenuItem>(form, "TrigEdgeFalling").PerformClick();
                 TestForm.Get<ToolStripMenuItem>(form, "CH2DispOff").PerformClick();
@@ -45,8 +45,8 @@ namespace MSO1800.Tests
                 DSODataType d = loaded.HW.vars.DSOD[0];
                 Assert.Equal(100.0, d.vDiv[0]);
                 Assert.Equal(5, TestForm.Get<KnobControl.KnobControl>(loaded, "knobVDiv").Value);
-                Assert.Equal(0x80, d.ACDCMode[1]);
-                Assert.True(TestForm.Get<ToolStripMenuItem>(loaded, "toolStripCoupleAC2").Checked);
+                Assert.Equal(0, d.ACDCMode[0]);
+                Assert.True(TestForm.Get<ToolStripMenuItem>(loaded, "toolStripCoupleDC").Checked);
                 Assert.Equal(2, d.TrigModeDSO);
                 Assert.Equal(1, d.TrigSlope[0]);
                 Assert.False(d.Display[1]);
@@ -59,7 +59,7 @@ namespace MSO1800.Tests
             {
                 frmDSO.Disp.AutoSaveSettingsData = false;
                 TestForm.Stop(loaded);
-                File.Delete(path);
+                Directory.Delete(Path.GetDirectoryName(path), true);
             }
         }
 
@@ -88,17 +88,10 @@ namespace MSO1800.Tests
             return true;
         }
 
-        private static string NewTempDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "FileTests_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         [Fact]
         public void ExitAfterCaptureSavesTheCaptureAndLoadFileSettingsSurviveARestart()
         {
-            string dir = NewTempDir();
+            string dir = TestForm.TempDir();
             string a = Path.Combine(dir, "a.msd"), b = Path.Combine(dir, "b.msd");
             try
             {
@@ -123,7 +116,7 @@ namespace MSO1800.Tests
         [Fact]
         public void SaveFileNameNotEndingInMsdShowsLoadsErrorAndIsNotWritten()
         {
-            string dir = NewTempDir();
+            string dir = TestForm.TempDir();
             string c = Path.Combine(dir, "c.txt");
             try
             {

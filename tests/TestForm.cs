@@ -24,6 +24,11 @@ namespace MSO1800.Tests
             get { return Path.GetDirectoryName(Application.ExecutablePath); }
         }
 
+        public static string TempDir()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "MSO1800_" + Guid.NewGuid().ToString("N"))).FullName;
+        }
+
         public static frmDSO Start()
         {
             foreach (string f in Directory.GetFiles(ExeDir, "*.msd"))

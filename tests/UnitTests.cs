@@ -22,17 +22,12 @@ namespace MSO1800.Tests
         public readonly string State;
         public readonly string Port;
 
-        public static string TempDir()
-        {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "i89_" + Guid.NewGuid().ToString("N"))).FullName;
-        }
-
         /// <summary>
         /// One unit with its own state folder (calibration memory), removed with the unit.
         /// </summary>
         public StandInUnit(string args)
         {
-            State = TempDir();
+            State = TestForm.TempDir();
             Assert.False(string.IsNullOrEmpty(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH")), "MONO_REGISTRY_PATH must name a private folder (test.sh sets it)");
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "stubs/device/msounit.py")))
@@ -137,7 +132,7 @@ namespace MSO1800.Tests
         [Fact]
         public void ReadSerialSplitsTheCaptureBlockIntoTheChannels()
         {
-            string state = StandInUnit.TempDir();
+            string state = TestForm.TempDir();
             byte[] block = new byte[4096];
             for (int k = 0; k < 1023; k++)
             {

@@ -21,11 +21,11 @@ Register map (writes):
       edge trigger)
   4,5 trigger level raw count bits 0-7, bits 8-9
   6   bit-banged SPI: 0x01 clock, 0x02 MOSI, 0x20 select EEPROM (25xx, 128 bytes: 6 WREN,
-      4 WRDI, 5 RDSR, 2 WRITE addr data.., 3 READ addr -> data; data bits are taken on rising
-      clock edges; in a read's data phase each rising edge puts the next bit, MSB first, on
-      MISO = status bit 0x40), 0x10 select DAC 2 (offsets: 16-bit word MSB first, high byte
-      0x80 = channel 0, 0x40 = channel 1, low 12 bits code), 0x08 select DAC 1 (logic
-      threshold). A select bit going low ends its transfer.
+      2 WRITE addr data.., 3 READ addr -> data; data bits are taken on rising clock edges; in
+      a read's data phase each rising edge puts the next bit, MSB first, on MISO = status bit
+      0x40), 0x10 select DAC 2 (offsets: 16-bit word MSB first, high byte 0x80 = channel 0,
+      0x40 = channel 1, low 12 bits code), 0x08 select DAC 1 (logic threshold). A select bit
+      going low ends its transfer.
   7,8 trigger position LSB, MSB: 15-bit magnitude, bit 15 sign, plus 11 (5 ns), 9 (10, 20 ns)
       or 3 (other intervals)
   9,10 clock divider MSB, LSB (CalcRateMSBLSB; SlowMode in reg 3 tells the repeated pairs apart)
@@ -53,7 +53,6 @@ A pseudo-terminal hands the reader at most 4095 bytes at a time, so the unit sen
 first 4095 bytes (ReadSerial needs more than 4094) and no byte is left pending.
 
 Usage: msounit.py --state DIR [--units N] [--serial S ...] [--registry REGDIR]
-       msounit.py --registry REGDIR --ports PATH ...   (only writes the registry files)
 Writes DIR/ports (one slave path per line) when ready; logs to stderr; SIGTERM/SIGINT end it.
 Registry: Mono reads HKEY_LOCAL_MACHINE from $MONO_REGISTRY_PATH/LocalMachine/<key path in
 lower case>/values.xml; run the program with MONO_REGISTRY_PATH=REGDIR.
@@ -289,8 +288,6 @@ class Unit:
             j = n - 16
             addr = (byte_of(self.ee_in[8:16]) + j // 8) & 0x7F
             self.miso = (self.mem[addr] >> (7 - j % 8)) & 1
-        elif n >= 8 and cmd == 5:
-            self.miso = ((2 if self.wel else 0) >> (7 - (n - 8) % 8)) & 1
         self.ee_in.append(bit)
 
     def ee_end(self):
@@ -298,8 +295,6 @@ class Unit:
         cmd = byte_of(bits) if len(bits) >= 8 else None
         if cmd == 6 and len(bits) == 8:
             self.wel = True
-        elif cmd == 4 and len(bits) == 8:
-            self.wel = False
         elif cmd == 2:
             data = [byte_of(bits[i:i + 8]) for i in range(16, len(bits) - 7, 8)]
             if not self.wel or not data:
@@ -378,24 +373,16 @@ def open_ptys(n):
 
 def main():
     ap = argparse.ArgumentParser(description='Stand-in for the oscilloscope unit (see the top of this file).')
-    ap.add_argument('--state', help='directory for ports, EEPROM files')
+    ap.add_argument('--state', required=True, help='directory for ports, EEPROM files')
     ap.add_argument('--units', type=int, default=1)
     ap.add_argument('--serial', type=int, nargs='+', default=[], help='serial numbers of units 0, 1, ...')
     ap.add_argument('--registry', help='also write Mono registry files (MONO_REGISTRY_PATH) here')
-    ap.add_argument('--ports', nargs='+', help='with --registry: only write the registry for these ports')
     ap.add_argument('--dc1', type=float, default=0.0, help='DC level in mV added to A1 (default 0)')
     ap.add_argument('--ground', action='store_true', help='no sines on A1 and A2 (offset calibration)')
     args = ap.parse_args()
     global SIG
     if args.ground:
         SIG = tuple((f, 0.0) for f, a in SIG)
-    if args.ports:
-        if not args.registry:
-            ap.error('--ports needs --registry')
-        write_registry(args.registry, args.ports)
-        return
-    if not args.state:
-        ap.error('--state is required')
     os.makedirs(args.state, exist_ok=True)
     units = [Unit(i, m, s, p, args.state, args.serial[i] if i < len(args.serial) else 1001 + i, args.dc1)
              for i, (m, s, p) in enumerate(open_ptys(args.units))]
