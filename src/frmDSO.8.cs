@@ -105,14 +105,12 @@ namespace MSO1800
             for (int i = 0; i <= Disp.NumDivisionsTall; i++)
             {
                 double val = top - i * perDiv;
+                string stg = FormatUnits(val, "V");
                 if (dB)
                 {
-                    g.DrawString(val.ToString() + "dB", Disp.FontText, Setup.BrushText, r.X, (int)(r.Y + i * Disp.DivHeight) - 7);
+                    stg = val.ToString() + "dB";
                 }
-                else
-                {
-                    g.DrawString(FormatUnits(val, "V"), Disp.FontText, Setup.BrushText, r.X, (int)(r.Y + i * Disp.DivHeight) - 7);
-                }
+                g.DrawString(stg, Disp.FontText, Setup.BrushText, r.X, (int)(r.Y + i * Disp.DivHeight) - 7);
             }
             for (byte ch = 0; ch < 2; ch++)
             {
