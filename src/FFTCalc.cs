@@ -70,10 +70,6 @@ namespace MSO1800
             int FFTAVGCaptureCount,
             bool FFTAvgStat)
         {
-            // Averaging runs before this call overwrites FFTDataRe, so it folds in whatever
-            // FFTDataRe holds on entry, i.e. the previous call's output.
-            if (FFTAvgStat) CalcAVG(FFTDataRe, FFTAvgRe, FFTMemRe, FFTAVGCaptureCount, FFTSamples);
-
             int i, n;
             double w = 1.0;			// compensatio factor for amplitude by win function others//
             double wlog = 1.0;		// compensatio factor for amplitude for log scale//
@@ -265,18 +261,16 @@ namespace MSO1800
                     for (i = 0; i < (FFTSamples + 4) / 2; i++)
                     {
                         wi = Math.Pow(FFTDataRe[i + 1], 2) + Math.Pow(FFTDataIm[i + 1], 2);
-                        // Bins with zero power are left as they are, so Log10 is never called on
-                        // 0.
+                        // Bins with zero power are left as they are.
                         if (wi > 0)
                         {
                             wi = Math.Sqrt(wi);
-                            FFTDataRe[i + 1] = 20 * Math.Log10(wi / 0.316);
+                            FFTDataRe[i + 1] = wi;
 
                         }
                     }
 
-                    // Slot 1 (DC) is halved only when positive. In this mode and the log mode it
-                    // already holds a dB value at this point.
+                    // Slot 1 (DC) is halved only when positive.
                     if (FFTDataRe[1] > 0)
                         FFTDataRe[1] = FFTDataRe[1] / 2;
 
@@ -295,6 +289,9 @@ namespace MSO1800
                     // A constant dB offset subtracted from every bin. For example, FStep 5e6, 1000
                     // samples and piba 1.5 give 10*log10(7500), about 38.75 dB.
                     wlog = 10 * Math.Log10(FStep / (double)FFTSamples * piba);
+                    // The DC term of a real signal is real: halving it here halves its magnitude
+                    // before the conversion to dB.
+                    FFTDataRe[1] = FFTDataRe[1] / 2;
                     for (i = 0; i < (FFTSamples + 4) / 2; i++)
                     {
                         wi = Math.Pow(FFTDataRe[i + 1], 2) + Math.Pow(FFTDataIm[i + 1], 2);
@@ -304,8 +301,6 @@ namespace MSO1800
                             FFTDataRe[i + 1] = 20 * Math.Log10(FFTDataRe[i + 1] / 0.316) - wlog;//handle window compensation of DB to align carrier freq
                         }
                     }
-                    if (FFTDataRe[1] > 0)
-                        FFTDataRe[1] = FFTDataRe[1] / 2;
 
                     break;
                 case 2: //TOI
@@ -330,6 +325,8 @@ namespace MSO1800
                         FFTDataRe[1] = FFTDataRe[1] / 2;
                     break;
             }
+            // Averaging folds in this capture's spectrum.
+            if (FFTAvgStat) CalcAVG(FFTDataRe, FFTAvgRe, FFTMemRe, FFTAVGCaptureCount, FFTSamples);
 
         }
         #endregion Methods

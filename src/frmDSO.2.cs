@@ -820,8 +820,8 @@ namespace MSO1800
 			int j;
 			for (j = 0; j < 8; j++) {
 				if (j != ActiveMSO) {
-					InVRange = (-4 * HW.vars.DSOD[j].vDiv[Chan]) - HW.vars.DSOD[ActiveMSO].OffsetDbl[Chan];
-					incVal = (4 * HW.vars.DSOD[ActiveMSO].vDiv[Chan]) / 16;
+					InVRange = (-4 * HW.vars.DSOD[j].vDiv[Chan]) - HW.vars.DSOD[j].OffsetDbl[Chan];
+					incVal = (4 * HW.vars.DSOD[j].vDiv[Chan]) / 16;
 
 					for (i = 0; i <= 32; i++) {
 						HW.vars.DSOD[j].TrigLevelList[i] = InVRange + (i * incVal);

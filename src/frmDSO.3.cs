@@ -483,6 +483,9 @@ namespace MSO1800
                 //get out
                 e.Handled = true;
             }
+            // A refused key changes nothing, and backspace is left to the box.
+            if (e.Handled || e.KeyChar == (char)0x08)
+                return;
 
             //can I remove text
             if (ebSerialNum.SelectedText.Length > 0)

@@ -77,8 +77,8 @@ namespace MSO1800
         }
 
         /// <summary>
-        /// The dB types (linear, log) use 10 or 20 dB/div with +20 dB at the top; the others are
-        /// volts with 1 mV .. 1 V/div from the bottom. Bins 0..511 span the width right of
+        /// The dB type (log) uses 10 or 20 dB/div with +20 dB at the top; the others are volts
+        /// with 1 mV .. 1 V/div from the bottom. Bins 0..511 span the width right of
         /// MarginLeftFFT.
         /// </summary>
         private void DrawFFT(Graphics g)
@@ -86,7 +86,7 @@ namespace MSO1800
             Rectangle r = Disp.DataDSOArea;
             int x0 = r.X + Disp.MarginLeftFFT;
             int w = r.Width - Disp.MarginLeftFFT;
-            bool dB = (toolStripFFTType.SelectedIndex <= 1);
+            bool dB = (toolStripFFTType.SelectedIndex == 1);
             double[] linScale = { 0.001, 0.01, 0.1, 1.0 };
             double perDiv = 10.0;
             double top = 20.0;

@@ -475,6 +475,7 @@ namespace MSO1800
             MyStringSize = _graphics.MeasureString(MarginString, Disp.FontText);
             Disp.MarginLeftFFT = (int)(((float)MyStringSize.Width) * 1.2);
             if (Disp.MarginLeftFFT < 50) Disp.MarginLeftFFT = 50;
+            _graphics.Dispose();
 
             FFTResetOff.PerformClick();
             toolStripFFTType.SelectedIndex = 0;

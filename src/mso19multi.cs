@@ -298,8 +298,8 @@ namespace MSO1800
         }
         public void ReadEprom(SerialPort SerialP1, System.Windows.Forms.Timer timer1, int UnitNum)
         {
-            ReadEpromPage(SerialP1, timer1, 0, 0);
-            ReadEpromPage(SerialP1, timer1, 0, 1);
+            ReadEpromPage(SerialP1, timer1, UnitNum, 0);
+            ReadEpromPage(SerialP1, timer1, UnitNum, 1);
         }
         /// <summary>
         /// Low byte of the value; bits above 7 are dropped.
@@ -364,8 +364,8 @@ namespace MSO1800
             }
             MemBuf[0] = EEPromFileFormat;
             MemBuf[1] = vars.DSOD[UnitNum].Model;
-            MemBuf[2] = Byte0(vars.DSOD[frmDSO.ActiveMSO].SerialNumber);
-            MemBuf[3] = Byte1(vars.DSOD[frmDSO.ActiveMSO].SerialNumber);
+            MemBuf[2] = Byte0(vars.DSOD[UnitNum].SerialNumber);
+            MemBuf[3] = Byte1(vars.DSOD[UnitNum].SerialNumber);
 
             j = 4;      // skip 4 bytes used for model number, file format id and serial number
             for (i = 0; i < 2; i++)
@@ -418,9 +418,10 @@ namespace MSO1800
         }
         /// <summary>
         /// Sets per-unit defaults, then finds units through the serial-port registry entries. Ports
-        /// named \Device\Silabser0–9 are matched against the FriendlyName of each device under the
-        /// USB enum key for the first PID. A matched port is opened and handshaked, and its page 0
-        /// is read. A second pass with the other PID runs only when the first found nothing.
+        /// named \Device\Silabser0–9 are matched, in brackets, against the FriendlyName of each
+        /// device under the USB enum key for the first PID. A matched port is opened and
+        /// handshaked, and its page 0 is read. A second pass with the other PID runs only when the
+        /// first found nothing.
         /// </summary>
         public void SearchReg(System.Windows.Forms.Timer timer1)
         {
@@ -508,7 +509,7 @@ namespace MSO1800
                                 portstg2 = (string)Microsoft.Win32.Registry.GetValue(regStr2, "FriendlyName", "not found");
                                 string[] sl2 = (string[])Microsoft.Win32.Registry.GetValue(regStr2, "HardwareID", "not found");
                                 vars.DSOD[i].CommPortStg = (string)portstg;
-                                if (portstg2.Contains(portstg))
+                                if (portstg2.Contains("(" + portstg + ")"))
                                 {
                                     vars.DSOD[i].HWDetectStatus += " key2,";
 
@@ -571,6 +572,7 @@ namespace MSO1800
 
                                 }
                             }
+                            RegKey3.Close();
                             // Slot i advances only for a found unit and never past 7. A failed
                             // port's slot is reused by the next match, and slot 7 is reused by any
                             // later one.
@@ -2105,7 +2107,7 @@ namespace MSO1800
                             tmpidx0 = wbtmp;
                             for (i = 0; (wbtmp < 1000) && (i < vttmp); i++, wbtmp++)
                             {
-                                vars.DSOD[UnitNum].AnalogData[0][(wbtmp + wtmp) % 1000] = baseVal;
+                                vars.DSOD[UnitNum].AnalogData[0][((wbtmp + wtmp) % 1000 + 1000) % 1000] = baseVal;
 
                             }
                             wbtmp = vthtmp + tmpidx0;
@@ -2384,8 +2386,8 @@ namespace MSO1800
         }
         /// <summary>
         /// Three-tap moving average on voltage samples 1–1022, using the unsmoothed neighbours;
-        /// sample 0 is copied unchanged. Runs only when the display filter is on and Chan is below
-        /// NumDSOCh.
+        /// samples 0 and 1023 are kept unchanged. Runs only when the display filter is on and Chan
+        /// is below NumDSOCh.
         /// </summary>
         public void Filter1(int Chan, int UnitNum)
         {
@@ -2407,7 +2409,7 @@ namespace MSO1800
                         thisVal = nextVal;
                     }
                     i = 0;
-                    for (i = 0; i < 1024; i++)
+                    for (i = 0; i < (1024 - 1); i++)
                     {
                         vars.DSOD[UnitNum].AnalogVoltageData[Chan][i] = vars.TempVoltageData[i];
                     }
@@ -2557,13 +2559,13 @@ namespace MSO1800
         }
 
         /// <summary>
-        /// Above vDiv 50 the Div10 set is used, otherwise the normal set. The first call for a
-        /// range reads a calibration page from the unit. ReadEpromPageStat then stops repeat reads,
-        /// each of which costs 128 status round trips.
+        /// Above vDiv / ProbeAttn 50 the Div10 set is used, otherwise the normal set. The first call
+        /// for a range reads a calibration page from the unit. ReadEpromPageStat then stops repeat
+        /// reads, each of which costs 128 status round trips.
         /// </summary>
         public double GetOffsetVBit(System.Windows.Forms.Timer timer1, byte Chan, int UnitNum)
         {
-            if (vars.DSOD[UnitNum].vDiv[Chan] > (50.0))
+            if (vars.DSOD[UnitNum].vDiv[Chan] > (50.0 * vars.DSOD[UnitNum].ProbeAttn[Chan]))
             {
                 if (ReadEpromPageStat[1] == false)
                 {
@@ -3904,7 +3906,7 @@ namespace MSO1800
             else if ((TrigChan == 0) || (TrigChan == 1))
             {
                 UInt16 DacVal = CalcRawValueFromVoltage(timer1, vars.DSOD[UnitNum].TrigLevel[TrigChan]
-                    + vars.DSOD[UnitNum].OffsetDbl[vars.DSOD[UnitNum].ActiveCh], vars.DSOD[UnitNum].ActiveCh, UnitNum);
+                    + vars.DSOD[UnitNum].OffsetDbl[TrigChan], (byte)TrigChan, UnitNum);
 
                 // Slope 0 looks for a sample at or above the level, then the first sample below
                 // it. In raw counts, which run opposite to volts, that is a rising voltage edge.

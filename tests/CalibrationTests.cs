@@ -13,7 +13,7 @@ namespace MSO1800.Tests
         /// Runs act and closes the message box it shows, from a timer that ticks inside the box's
         /// modal loop; returns the message, or null when none was shown.
         /// </summary>
-        private static string Answer(Action act)
+        internal static string Answer(Action act)
         {
             string text = null;
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 50 };

@@ -46,6 +46,14 @@ namespace MSO1800.Tests
                 Assert.True(form.HW.vars.DSOD[0].TriggerCnt > first);
                 Assert.True(PaintedPixels(form, Color.Yellow) > 100);
 
+                // A2 as the trigger source and a new rate while capturing: the demo data follow
+                // and the capture timer keeps running.
+                TestForm.Get<ToolStripMenuItem>(form, "TrigSourceDSO2").PerformClick();
+                TestForm.Call(form, "frmDSO_KeyPress", form, new KeyPressEventArgs('+'));
+                TestForm.Tick(form);
+                Assert.True(form.HW.vars.DSOD[0].DataValid);
+                Assert.True(frmDSO.timer1.Enabled);
+
                 form.GoCap.PerformClick();
                 int stopped = form.HW.vars.DSOD[0].TriggerCnt;
                 for (int i = 0; i < 20; i++)

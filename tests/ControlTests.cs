@@ -83,10 +83,15 @@ namespace MSO1800.Tests
                 form.rdMSO1.Checked = true;
                 Assert.Equal(8, KnobValue(form, "knobVDiv"));
                 Key(form, 'v');
+                Key(form, 'O');
                 Assert.Equal(350.0, vars.DSOD[1].vDiv[0]);
                 form.rdMSO0.Checked = true;
                 Assert.Equal(6, KnobValue(form, "knobVDiv"));
                 Assert.Equal(200.0, vars.DSOD[0].vDiv[0]);
+                // Unit 1's trigger levels stay on its own scale and offset.
+                Assert.NotEqual(vars.DSOD[0].OffsetDbl[0], vars.DSOD[1].OffsetDbl[0]);
+                Assert.Equal(-4 * 350.0 - vars.DSOD[1].OffsetDbl[0], vars.DSOD[1].TrigLevelList[0], 6);
+                Assert.Equal(4 * 350.0 / 16, vars.DSOD[1].TrigLevelList[1] - vars.DSOD[1].TrigLevelList[0], 6);
             }
             finally
             {
@@ -178,6 +183,51 @@ namespace MSO1800.Tests
                 Assert.Equal(0xF0, regs[12]);
                 Assert.Equal(300 & 0xFF, regs[13]);
                 Assert.Equal(300 >> 8, regs[15]);
+            }
+            finally
+            {
+                TestForm.Stop(form);
+            }
+        }
+
+        /// <summary>
+        /// Demo pulse-width trigger on the falling edge, wider than every demo pulse: the pulse
+        /// train wraps around its 1000-sample ring.
+        /// </summary>
+        [Fact]
+        public void DemoPulseWidthTriggerTakesAWideWidth()
+        {
+            frmDSO form = TestForm.Start();
+            try
+            {
+                TestForm.Get<ToolStripMenuItem>(form, "TrigEdgeFalling").PerformClick();
+                TestForm.Get<ToolStripMenuItem>(form, "TrigModePulseGT").PerformClick();
+                TestForm.Get<TextBox>(form, "tbTrigWidth").Text = "1000000";
+                TestForm.Call(form, "tbTrigWidth_Leave", form, EventArgs.Empty);
+                string stg = "";
+                Assert.True(form.HW.SimulateData(frmDSO.timer1, ref stg, 0));
+                Assert.Equal("Demo data: Pulse width trigger", stg);
+            }
+            finally
+            {
+                TestForm.Stop(form);
+            }
+        }
+
+        /// <summary>
+        /// The offset DAC code takes its centre and its scale from the same calibration range:
+        /// a 10x probe at 200 mV/div is the normal range at the input.
+        /// </summary>
+        [Fact]
+        public void OffsetCodeTakesCentreAndScaleFromOneRange()
+        {
+            frmDSO form = TestForm.Start();
+            try
+            {
+                DSODataType d = form.HW.vars.DSOD[0];
+                TestForm.Get<ToolStripMenuItem>(form, "toolStripProb10x").PerformClick();
+                d.vDiv[0] = 200;
+                Assert.Equal((int)(d.OffsetCenterVal[0] - 1000.0 / 10 / d.OffsetVBit[0]), form.HW.CalcOffsetRawValueFromVoltage(frmDSO.timer1, 1000, 0, 0));
             }
             finally
             {

@@ -97,17 +97,37 @@ namespace MSO1800.Tests
         }
 
         /// <summary>
-        /// Linear: dB against 0.316 V; log: that less 10 log10(FStep / 1024 * piba), where an
-        /// interval of 5000 ns gives FStep 5e6; raw: volts.
+        /// Linear and raw: volts; log: dB against 0.316 V less 10 log10(FStep / 1024 * piba),
+        /// where an interval of 5000 ns gives FStep 5e6.
         /// </summary>
         [Theory]
-        [InlineData(0, 2.0475)]
+        [InlineData(0, 0.4)]
         [InlineData(1, 2.0475 - 36.8867)]
         [InlineData(4, 0.4)]
         public void EachModeScalesThePeak(int mode, double expected)
         {
             double dcComp;
             Assert.Equal(expected, Spectrum(0, mode, Sine, out dcComp)[17], 2);
+        }
+
+        /// <summary>
+        /// With averaging on, the first capture (count 0) makes the average its own spectrum.
+        /// </summary>
+        [Fact]
+        public void AveragingFoldsInThisCapturesSpectrum()
+        {
+            ushort[] data = new ushort[1024];
+            for (int i = 0; i < 1024; i++)
+            {
+                data[i] = (ushort)Math.Round(512 - Sine(i));
+            }
+            double[] re = new double[1026];
+            double[] avg = new double[1026];
+            double dcComp = 0;
+            new FFTCalc().FFTR2Dif(data, re, new double[1026], avg, new double[1026], false, 512, 0, 1024, 4.0, 500, ref dcComp, 4, 5000, 0, true);
+
+            Assert.InRange(re[17], 0.392, 0.408);
+            Assert.Equal(re[17], avg[17]);
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace MSO1800.Tests
     /// </summary>
     public sealed class StandInUnit : IDisposable
     {
-        private const string Usb = @"SYSTEM\CurrentControlSet\Enum\USB\Vid_3195&Pid_f280";
+        public const string Usb = @"SYSTEM\CurrentControlSet\Enum\USB\Vid_3195&Pid_f280";
         private readonly Process unit;
         public readonly string State;
         public readonly string Port;
@@ -100,6 +100,71 @@ namespace MSO1800.Tests
                     TestForm.Stop(form);
                 }
                 unit.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Another device whose port name starts with the unit's (as COM10 does with COM1) is not
+        /// taken for the unit, so its port is opened once.
+        /// </summary>
+        [Fact]
+        public void AnotherDevicesLongerPortNameIsNotTakenForTheUnit()
+        {
+            StandInUnit unit = new StandInUnit("");
+            frmDSO form = null;
+            try
+            {
+                RegistryKey k = Registry.LocalMachine.CreateSubKey(StandInUnit.Usb + @"\unit1");
+                k.SetValue("FriendlyName", "USB to UART Bridge (" + unit.Port + "1)");
+                k.SetValue("HardwareID", new string[] { @"USB\Vid_3195&Pid_f280" });
+                Assert.Null(CalibrationTests.Answer(() => form = StandInUnit.StartForm()));
+                Assert.Equal(1, form.HW.vars.TotalMSO);
+                Assert.Equal(form.HW.vars.HARDWARE_FOUND, form.HW.vars.DSOD[0].HardwareStatus);
+            }
+            finally
+            {
+                if (form != null)
+                {
+                    TestForm.Stop(form);
+                }
+                unit.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// The edge search measures the level on the trigger channel's scale and offset, whichever
+        /// channel tab is in front: an edge 2 samples late moves to the trigger position.
+        /// </summary>
+        [Fact]
+        public void EdgeSearchUsesTheTriggerChannelsScale()
+        {
+            frmDSO form = TestForm.Start();
+            try
+            {
+                hwvarType vars = form.HW.vars;
+                DSODataType d = vars.DSOD[0];
+                vars.CaptureMode = 0;
+                d.ActiveCh = 1;
+                d.OffsetDbl[1] = 1000;
+                int level = form.HW.CalcRawValueFromVoltage(frmDSO.timer1, d.TrigLevel[0] + d.OffsetDbl[0], 0, 0);
+                for (int i = 0; i < 1024; i++)
+                {
+                    if (i < vars.TrigPosition + 2)
+                    {
+                        d.AnalogData[0][i] = (ushort)(level + 20);
+                    }
+                    else
+                    {
+                        d.AnalogData[0][i] = (ushort)(level - 20);
+                    }
+                }
+                TestForm.Call(form.HW, "FineTuneTriggerPosition", frmDSO.timer1, vars.TrigPosition, (byte)0, 0, 0);
+                Assert.Equal(level + 20, d.AnalogData[0][vars.TrigPosition - 1]);
+                Assert.Equal(level - 20, d.AnalogData[0][vars.TrigPosition]);
+            }
+            finally
+            {
+                TestForm.Stop(form);
             }
         }
 
