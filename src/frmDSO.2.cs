@@ -294,8 +294,10 @@ namespace MSO1800
 					// A key down: set cursor A
 					if (keyaval) {
 						// Sample index = ScrollPos + pixel offset / zoom. For example, ScrollPos
-						// 100, 50 pixels in and zoom 2 give index 125.
-						Disp.CurAPos = sbTimeCurA.Value = Disp.ScrollPos + (int)((e.X - MarginLeft) / Disp.HorzZoomFactor);
+						// 100, 50 pixels in and zoom 2 give index 125. The scrollbar takes the
+						// position as CurAPos pins it to 0..1000.
+						Disp.CurAPos = Disp.ScrollPos + (int)((e.X - MarginLeft) / Disp.HorzZoomFactor);
+						sbTimeCurA.Value = Disp.CurAPos;
 						if (InsideMainGrid) {
 							Disp.CurAVoltsPosDbl = CalcRawCursorValueFromScreenPos(Disp.DataDSOArea.Top, Disp.DataDSOArea.Height, e.Y,ActiveMSO);
 							sbVoltCurA.Value = (int)Disp.CurAVoltsPosDbl;
@@ -304,7 +306,8 @@ namespace MSO1800
 					} else {
 						// B key down: set cursor B
 						if (keybval) {
-							Disp.CurBPos = sbTimeCurB.Value = Disp.ScrollPos + (int)((e.X - MarginLeft) / Disp.HorzZoomFactor);
+							Disp.CurBPos = Disp.ScrollPos + (int)((e.X - MarginLeft) / Disp.HorzZoomFactor);
+							sbTimeCurB.Value = Disp.CurBPos;
 							if (InsideMainGrid) {
 								Disp.CurBVoltsPosDbl = CalcRawCursorValueFromScreenPos(Disp.DataDSOArea.Top, Disp.DataDSOArea.Height, e.Y,ActiveMSO);
 								sbVoltCurB.Value = (int)Disp.CurBVoltsPosDbl;

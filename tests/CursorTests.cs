@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using MSO1800;
@@ -60,6 +61,35 @@ namespace MSO1800.Tests
                 Assert.InRange(knob.Value, 23, 24);
                 Assert.Equal(d.TrigLevelList[knob.Value], d.TrigLevel[0]);
                 Assert.True(d.HardwareNeedsConfiguringMSO);
+            }
+            finally
+            {
+                TestForm.Stop(form);
+            }
+        }
+
+        /// <summary>
+        /// Holding A and clicking on the FFT screen left of its plot puts cursor A at the start.
+        /// </summary>
+        [Fact]
+        public void CursorAClickLeftOfTheFftPlotStaysInRange()
+        {
+            frmDSO form = TestForm.Start();
+            try
+            {
+                TestForm.Get<ToolStripButton>(form, "btnFFT").PerformClick();
+                Rectangle r = frmDSO.Disp.DataDSOArea;
+                Process.Start("xdotool", "keydown a").WaitForExit();
+                try
+                {
+                    Mouse(form, "frmDSO_MouseDown", r.X + 5, r.Y + 10);
+                }
+                finally
+                {
+                    Process.Start("xdotool", "keyup a").WaitForExit();
+                }
+                Assert.Equal(0, frmDSO.Disp.CurAPos);
+                Assert.Equal(0, TestForm.Get<HScrollBar>(form, "sbTimeCurA").Value);
             }
             finally
             {
