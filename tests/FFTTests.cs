@@ -24,9 +24,10 @@ namespace MSO1800.Tests
         }
 
         /// <summary>
-        /// FFTR2Dif of 1024 samples at 4 mV a count, each sample counts(i) above the 512 middle.
+        /// FFTR2Dif of 1024 samples at 4 mV a count, each sample counts(i) above the 512 middle;
+        /// averaging into avg when one is given (first capture, count 0).
         /// </summary>
-        private static double[] Spectrum(int window, int mode, Func<int, double> counts, out double dcComp)
+        private static double[] Spectrum(int window, int mode, Func<int, double> counts, double[] avg, out double dcComp)
         {
             ushort[] data = new ushort[1024];
             for (int i = 0; i < 1024; i++)
@@ -35,7 +36,7 @@ namespace MSO1800.Tests
             }
             double[] re = new double[1026];
             dcComp = 0;
-            new FFTCalc().FFTR2Dif(data, re, new double[1026], new double[1026], new double[1026], false, 512, window, 1024, 4.0, 500, ref dcComp, mode, 5000, 0, false);
+            new FFTCalc().FFTR2Dif(data, re, new double[1026], avg ?? new double[1026], new double[1026], false, 512, window, 1024, 4.0, 500, ref dcComp, mode, 5000, 0, avg != null);
             return re;
         }
 
@@ -90,7 +91,7 @@ namespace MSO1800.Tests
         public void EachWindowPutsTheSineAtItsBinWithItsAmplitude(int window)
         {
             double dcComp;
-            double[] re = Spectrum(window, 4, Sine, out dcComp);
+            double[] re = Spectrum(window, 4, Sine, null, out dcComp);
 
             Assert.Equal(16, PeakBin(re));
             Assert.InRange(re[17], 0.392, 0.408);
@@ -107,7 +108,7 @@ namespace MSO1800.Tests
         public void EachModeScalesThePeak(int mode, double expected)
         {
             double dcComp;
-            Assert.Equal(expected, Spectrum(0, mode, Sine, out dcComp)[17], 2);
+            Assert.Equal(expected, Spectrum(0, mode, Sine, null, out dcComp)[17], 2);
         }
 
         /// <summary>
@@ -116,15 +117,9 @@ namespace MSO1800.Tests
         [Fact]
         public void AveragingFoldsInThisCapturesSpectrum()
         {
-            ushort[] data = new ushort[1024];
-            for (int i = 0; i < 1024; i++)
-            {
-                data[i] = (ushort)Math.Round(512 - Sine(i));
-            }
-            double[] re = new double[1026];
             double[] avg = new double[1026];
-            double dcComp = 0;
-            new FFTCalc().FFTR2Dif(data, re, new double[1026], avg, new double[1026], false, 512, 0, 1024, 4.0, 500, ref dcComp, 4, 5000, 0, true);
+            double dcComp;
+            double[] re = Spectrum(0, 4, Sine, avg, out dcComp);
 
             Assert.InRange(re[17], 0.392, 0.408);
             Assert.Equal(re[17], avg[17]);
@@ -134,7 +129,7 @@ namespace MSO1800.Tests
         public void ConstantInputGivesOnlyTheDCTerm()
         {
             double dcComp;
-            double[] re = Spectrum(0, 4, i => 50, out dcComp);
+            double[] re = Spectrum(0, 4, i => 50, null, out dcComp);
 
             // FFTDCComp keeps the scaled value before the halving (twice the DC); the raw DC bin
             // is halved back to the 0.2 V the samples hold, and no other bin gets any.
